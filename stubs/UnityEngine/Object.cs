@@ -64,6 +64,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => Tree(false).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
         public T[] GetComponentsInChildren<T>() => Tree(false).SelectMany(g => g.components.OfType<T>()).ToArray();
         public T GetComponentInParent<T>()
