@@ -67,7 +67,8 @@ public class Decider : MonoBehaviour
         int colour = Random.Range(0, ST.watercolourAs.Length);
         LoadWaterSettings.waterColourA = ST.watercolourAs[colour];
         LoadWaterSettings.waterColourB = ST.watercolourBs[colour];
-        LoadWaterSettings.SetDamage(planetType == PlanetTypes.Radiated || planetType == PlanetTypes.Molten, WaterDamage);
+        bool hurts = planetType == PlanetTypes.Radiated || planetType == PlanetTypes.Molten;
+        LoadWaterSettings.SetDamage(hurts, hurts ? WaterDamage : 0);
 
         HasXenon = Random.value > 0.5f;
         HasOxygen = Random.value > 0.5f;

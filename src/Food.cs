@@ -46,8 +46,8 @@ public class Food : MonoBehaviour
 
             if (healthHealed < 0)
             {
-                // The negative amount is passed to TakeDamage unchanged.
-                FindObjectOfType<playerHealth>().TakeDamage(healthHealed);
+                // A negative roll hurts by its size.
+                FindObjectOfType<playerHealth>().TakeDamage(-healthHealed);
             }
 
             if (healthHealed >= 0)

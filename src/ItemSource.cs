@@ -27,9 +27,10 @@ public class ItemSource : MonoBehaviour
     public Vector3 GetPointInBounds()
     {
         Bounds bounds = GetComponent<MeshRenderer>().bounds;
-        // Halving min and max keeps points near the midpoint of the world-space bounds; e.g. x
-        // bounds 10 to 20 give a range of 5 to 10.
-        var point = new Vector3(Random.Range(bounds.min.x / 2, bounds.max.x / 2), Random.Range(bounds.min.y / 2, bounds.max.y / 2), Random.Range(bounds.min.z / 2, bounds.max.z / 2));
+        // Half the extents around the centre keeps points inside the bounds, near their middle; e.g.
+        // x bounds 10 to 20 give a range of 12.5 to 17.5.
+        Vector3 half = bounds.extents / 2;
+        var point = new Vector3(Random.Range(bounds.center.x - half.x, bounds.center.x + half.x), Random.Range(bounds.center.y - half.y, bounds.center.y + half.y), Random.Range(bounds.center.z - half.z, bounds.center.z + half.z));
         return new Vector3(point.x, point.y + 0.25f, point.z);
     }
 

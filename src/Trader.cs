@@ -165,11 +165,10 @@ public class Trader : MonoBehaviour
                             child.GetComponent<TMP_Text>().text = FindObjectOfType<TradesList>().QuoteGenerator();
                         }
                     }
-                    // These picks come from the remaining trades list with replacement, so one
-                    // menu can show the same trade twice.
+                    // Each trade point shows this trader's own trade drawn in Start.
                     for (int i = 0; i < tradePoints.Length; i++)
                     {
-                        Instantiate(trades[Random.Range(0, trades.Count)],
+                        Instantiate(MyTrades[i],
                                     tradePoints[i].position,
                                     tradePoints[i].rotation,
                                     tradePoints[i]);
