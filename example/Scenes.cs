@@ -353,7 +353,7 @@ public static class Scenes
         Obj("Example Review", at: new Vector3(-20, 400, 0)).With<U10PS_ExampleReview>(e => { e.exampleName = exampleName; e.examples = examples; });
         var cube = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } };
         Obj("Noise Cloud", at: new Vector3(0, 420, 40)).With<Perlin3d>(p => { p.mesh = cube; p.material = Mat("Points"); p.Xsize = p.Ysize = p.Zsize = 10; p.noiseMult = 0.15f; p.SphereSize = 5; });
-        Obj("Noise View", at: new Vector3(0, 410, 40)).With<MeshRenderer>().gameObject.With<PerlinVisualiser>(p => { p.width = p.height = 64; p.moveSpeed = 10; });
+        Obj("Noise View", at: new Vector3(0, 410, 40)).With<MeshRenderer>().gameObject.With<PerlinVisualiser>(p => { p.width = p.height = 32; p.moveSpeed = 10; });
         Obj("Distress Signal", at: new Vector3(20, 400, 0)).With<Signal>(s => { s.SignalName = "Distress"; s.signalColour = Color.red; });
         Obj("Builder").With<PlaceObjects>(p =>
         {
@@ -399,6 +399,8 @@ public static class Scenes
 
         // ---- The planet side ----
         var scatters = Obj("Scatters").transform;
+        // The ground under and around the largest map, so that rays that miss the terrain still land on something.
+        Obj("World Floor", at: new Vector3(750, -10.5f, 750)).Solid(new Vector3(4000, 1, 4000));
         var terrain = Obj("Terrain");
         terrain.With<MeshFilter>();
         terrain.With<MeshCollider>();
