@@ -340,7 +340,7 @@ public static class Scenes
         sprinkler.transform.rotation = Quaternion.Euler(90, 0, 0);
         var spray = sprinkler.With<ParticleSystem>();
         sprinkler.With<ParticleCollision>();
-        Obj("Sprinkler Valve", at: new Vector3(8, 400.5f, 10)).Solid(Vector3.one * 0.5f).With<MultiPurposeButton>(b => { b.input = MultiPurposeButton.InputToUse.key_F; b.TheEvent = Event(spray.Play); });
+        Obj("Sprinkler Valve", at: new Vector3(10, 400.5f, 17)).Solid(Vector3.one * 0.5f).With<MultiPurposeButton>(b => { b.input = MultiPurposeButton.InputToUse.key_F; b.TheEvent = Event(spray.Play); });
         var beacon = Obj("Distant Beacon", at: new Vector3(25, 400, 25));
         Obj("Beacon Light", beacon.transform).With<Light>();
         beacon.With<ViewChunks>();
