@@ -364,8 +364,8 @@ public static class Scenes
         var baseTrader = Obj("Base Trader", at: new Vector3(4, 400, 6)).Solid(new Vector3(1, 2, 1), center: new Vector3(0, 1, 0));
         baseTrader.With<Trader>(t => { t.Type = Trader.type.baser; t.distance = 4; });
         baseTrader.With<HoverText>(h => { h.Distance = 4; h.HoveredText = "Trade"; h.ShowKeyBind = true; h.ShownKey = "F"; });
-        var villageTrader = Place(villager, new Vector3(8, 400, 10));
-        villageTrader.GetComponent<Trader>().villageCentre = new Vector3(8, 400, 10);
+        var villageTrader = Place(villager, new Vector3(20, 400, 20));
+        villageTrader.GetComponent<Trader>().villageCentre = new Vector3(20, 400, 20);
 
         var spaceShip = Obj("Space Ship", at: new Vector3(0, 480, 80)).With<SpaceShip>();
         var console = Obj("Warp Console", at: new Vector3(-3, 400.5f, -3)).Solid(Vector3.one);
