@@ -17,7 +17,7 @@ public static class Program
   point X Y             put the mouse pointer at screen position X, Y (used while the cursor is free)
   scroll DY             turn the scroll wheel by DY for one frame
   face NAME             turn the player and camera toward an object, as the mouse would
-  set NAME VALUE        set a UI control: a field's text, a toggle (on/off), a dropdown's index
+  set NAME VALUE        set a UI control: a field's text (one word), a toggle (on/off), a dropdown's index
   button NAME           press a UI button
   wait SECONDS          let the game run
   show NAME             print an object's state and its components' public fields
@@ -68,7 +68,7 @@ public static class Program
             case "point": Input.mousePosition = new Vector3(Number(1, 0), Number(2, 0)); Frames(1); break;
             case "scroll": Input.mouseScrollDelta = new Vector2(0, Number(1, 0)); Frames(1); break;
             case "face": Face(Find(rest)); Frames(1); break;
-            case "set": Set(words[1], string.Join(" ", words.Skip(2))); Frames(1); break;
+            case "set": Set(string.Join(" ", words[1..^1]), words[^1]); Frames(1); break;
             case "button":
                 var target = Find(rest);
                 if (!target.activeInHierarchy || !target.GetComponent<Button>()) throw new ArgumentException("No active button " + rest);
