@@ -38,7 +38,6 @@ namespace UnityEngine
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 down => new Vector3(0, -1, 0);
-        public static Vector3 left => new Vector3(-1, 0, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 back => new Vector3(0, 0, -1);
@@ -229,10 +228,8 @@ namespace UnityEngine
         public Vector3 position;
         public Quaternion rotation;
         public Vector3 scale;
-        public static Matrix4x4 identity => TRS(Vector3.zero, Quaternion.identity, Vector3.one);
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) => new Matrix4x4 { position = pos, rotation = q, scale = s };
         public Vector3 MultiplyPoint3x4(Vector3 p) => position + rotation * Vector3.Scale(scale, p);
-        public Vector3 MultiplyVector(Vector3 v) => rotation * Vector3.Scale(scale, v);
     }
 
     public struct Bounds
@@ -281,10 +278,7 @@ namespace UnityEngine
         public static Color black => new Color(0, 0, 0);
         public static Color red => new Color(1, 0, 0);
         public static Color green => new Color(0, 1, 0);
-        public static Color blue => new Color(0, 0, 1);
-        public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-        public static Color clear => new Color(0, 0, 0, 0);
         public static Color Lerp(Color x, Color y, float t)
         {
             t = Mathf.Clamp01(t);
@@ -336,9 +330,6 @@ namespace UnityEngine
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Cos(float f) => (float)Math.Cos(f);
-        public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int v) => Math.Abs(v);
@@ -355,8 +346,6 @@ namespace UnityEngine
             Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
         public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8);
         public static float Floor(float f) => (float)Math.Floor(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
 
@@ -419,18 +408,6 @@ namespace UnityEngine
                 {
                     var p = new Vector2(value * 2 - 1, value * 2 - 1);
                     if (p.sqrMagnitude <= 1f) return p;
-                }
-            }
-        }
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    var p = new Vector3(value * 2 - 1, value * 2 - 1, value * 2 - 1);
-                    float s = p.sqrMagnitude;
-                    if (s > 1e-6f && s <= 1f) return p / (float)Math.Sqrt(s);
                 }
             }
         }

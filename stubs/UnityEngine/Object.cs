@@ -119,7 +119,6 @@ namespace UnityEngine
             get => isEnabled;
             set { if (isEnabled == value) return; isEnabled = value; Engine.EnabledChanged(this); }
         }
-        public bool isActiveAndEnabled => isEnabled && go != null && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -170,8 +169,8 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
         public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
 
         static Vector3 Divide(Vector3 v, Vector3 s) => new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);

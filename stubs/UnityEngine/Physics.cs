@@ -351,7 +351,6 @@ namespace UnityEngine
     public struct ParticleCollisionEvent
     {
         public Component colliderComponent;
-        public Vector3 intersection;
     }
 
     /// <summary>Nothing is emitted; while it plays, the collider its forward ray hits is reported as a particle collision.</summary>
@@ -372,7 +371,7 @@ namespace UnityEngine
         {
             collisionEvents.Clear();
             if (last.collider && last.collider.gameObject == go)
-                collisionEvents.Add(new ParticleCollisionEvent { colliderComponent = last.collider, intersection = last.point });
+                collisionEvents.Add(new ParticleCollisionEvent { colliderComponent = last.collider });
             return collisionEvents.Count;
         }
     }
@@ -383,7 +382,6 @@ namespace UnityEngine.AI
     public struct NavMeshHit
     {
         public Vector3 position;
-        public bool hit;
     }
 
     /// <summary>The nav mesh is the static ground: solid colliders without a rigidbody.</summary>
@@ -394,7 +392,7 @@ namespace UnityEngine.AI
         {
             bool found = Physics.Cast(new Ray(sourcePosition + Vector3.up * maxDistance, Vector3.down), maxDistance * 2,
                 c => !c.attachedRigidbody && !c.GetComponentInParent<NavMeshAgent>(), out var ray);
-            hit = new NavMeshHit { position = found ? ray.point : sourcePosition, hit = found };
+            hit = new NavMeshHit { position = found ? ray.point : sourcePosition };
             return found;
         }
     }

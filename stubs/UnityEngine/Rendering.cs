@@ -84,14 +84,13 @@ namespace UnityEngine
         int[] tris = new int[0];
         public Color[] colors = new Color[0];
         public Vector3[] normals = new Vector3[0];
-        public Vector2[] uv = new Vector2[0];
         public Bounds bounds;
         public Rendering.IndexFormat indexFormat;
         public Vector3[] vertices { get => verts; set { verts = value; version++; } }
         public int[] triangles { get => tris; set { tris = value; version++; } }
         /// <summary>A long here, so that the game's array of the count and int literals has a type.</summary>
         public long GetIndexCount(int submesh) => tris.Length;
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; uv = new Vector2[0]; }
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; }
         public void RecalculateBounds()
         {
             bounds = new Bounds(verts.Length > 0 ? verts[0] : Vector3.zero, Vector3.zero);
@@ -131,9 +130,8 @@ namespace UnityEngine
     public enum ComputeBufferType { Default, IndirectArguments }
     public class ComputeBuffer
     {
-        public readonly int count, stride;
         public Array data;
-        public ComputeBuffer(int count, int stride, ComputeBufferType type = ComputeBufferType.Default) { this.count = count; this.stride = stride; }
+        public ComputeBuffer(int count, int stride, ComputeBufferType type = ComputeBufferType.Default) { }
         public void SetData(Array source) => data = (Array)source.Clone();
         public void Release() => data = null;
     }

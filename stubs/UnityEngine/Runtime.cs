@@ -55,7 +55,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetMouseButton(int button) => buttons[button];
         public static bool GetMouseButtonDown(int button) => buttonsDown[button];
         public static bool GetButtonDown(string name) => name == "Jump" ? GetKeyDown(KeyCode.Space) : throw new ArgumentException("Input Button " + name + " is not setup");
         public static float GetAxis(string name) => GetAxisRaw(name);
@@ -131,7 +130,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
