@@ -130,7 +130,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
+        public static void LogException(Exception e) => Console.WriteLine(e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n')[0].Trim());
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 }
