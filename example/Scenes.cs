@@ -216,7 +216,6 @@ public static class Scenes
             return Engine.Prefab(root);
         }
 
-        var building = new Func<string, Vector3, GameObject>((name, size) => Scatter(name, size));
 
         // ---- Player ----
         var player = Obj("Player", at: new Vector3(0, 400, 0), tag: "Player");
@@ -449,8 +448,8 @@ public static class Scenes
         var villages = planet.With<VillageSpawner>(v =>
         {
             v.MG = mg; v.VillageParent = Obj("Villages").transform; v.Styles = new[] { 0 };
-            v.VillageCentres = new[] { building("Village Centre", new Vector3(4, 3, 4)) }; v.VillageResidentials = new[] { building("House", new Vector3(3, 3, 3)) };
-            v.WorkBuildings = new[] { building("Workshop", new Vector3(3, 2, 4)) }; v.SpecialBuildings = new[] { building("Shrine", new Vector3(2, 4, 2)) };
+            v.VillageCentres = new[] { Scatter("Village Centre", new Vector3(4, 3, 4)) }; v.VillageResidentials = new[] { Scatter("House", new Vector3(3, 3, 3)) };
+            v.WorkBuildings = new[] { Scatter("Workshop", new Vector3(3, 2, 4)) }; v.SpecialBuildings = new[] { Scatter("Shrine", new Vector3(2, 4, 2)) };
             v.VillageAmount = 2; v.BuildingRadius = 12; v.ResidentialAmount = 3; v.WorkAmount = 1; v.Villagers = new[] { villager }; v.villagerAmount = new Vector2(2, 4);
         });
         var storms = planet.With<StormSpawner>(s => { s.spawnRadius = 80; s.destinationRadius = 80; s.frequency = new Vector2(20, 40); });

@@ -102,11 +102,7 @@ namespace UnityEngine
         internal override int Version => mesh ? mesh.version : 0;
         internal override Bounds WorldBounds()
         {
-            if (!mesh || mesh.vertices.Length == 0) return new Bounds(transform.position, Vector3.zero);
-            var m = transform.localToWorldMatrix;
-            var b = new Bounds(m.MultiplyPoint3x4(mesh.vertices[0]), Vector3.zero);
-            foreach (var v in mesh.vertices) b.Encapsulate(m.MultiplyPoint3x4(v));
-            return b;
+            return mesh && mesh.vertices.Length > 0 ? mesh.WorldBounds(transform.localToWorldMatrix) : new Bounds(transform.position, Vector3.zero);
         }
         static (int, int) Key(float x, float z) => ((int)Math.Floor(x / Cell), (int)Math.Floor(z / Cell));
         void Build()

@@ -43,11 +43,7 @@ namespace UnityEngine
             get
             {
                 var mesh = GetComponent<MeshFilter>()?.sharedMesh;
-                if (!mesh || mesh.vertices.Length == 0) return new Bounds(transform.position, Collider.Abs(transform.lossyScale));
-                var m = transform.localToWorldMatrix;
-                var b = new Bounds(m.MultiplyPoint3x4(mesh.vertices[0]), Vector3.zero);
-                foreach (var v in mesh.vertices) b.Encapsulate(m.MultiplyPoint3x4(v));
-                return b;
+                return mesh && mesh.vertices.Length > 0 ? mesh.WorldBounds(transform.localToWorldMatrix) : new Bounds(transform.position, Collider.Abs(transform.lossyScale));
             }
         }
     }
@@ -91,6 +87,13 @@ namespace UnityEngine
         /// <summary>A long here, so that the game's array of the count and int literals has a type.</summary>
         public long GetIndexCount(int submesh) => tris.Length;
         public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; }
+        /// <summary>The box around the vertices placed by the matrix; the mesh must have vertices.</summary>
+        internal Bounds WorldBounds(Matrix4x4 m)
+        {
+            var b = new Bounds(m.MultiplyPoint3x4(verts[0]), Vector3.zero);
+            foreach (var v in verts) b.Encapsulate(m.MultiplyPoint3x4(v));
+            return b;
+        }
         public void RecalculateBounds()
         {
             bounds = new Bounds(verts.Length > 0 ? verts[0] : Vector3.zero, Vector3.zero);
