@@ -290,9 +290,9 @@ namespace UnityEngine
         /// <summary>One physics step: bodies and agents move, then trigger and collision messages from touching bounds.</summary>
         internal static void Simulate(float dt)
         {
-            foreach (var rb in Engine.Live<Rigidbody>()) rb.Step(dt);
-            foreach (var agent in Engine.Live<AI.NavMeshAgent>()) agent.Step(dt);
-            foreach (var ps in Engine.Live<ParticleSystem>()) ps.Step();
+            foreach (var rb in Engine.Live<Rigidbody>().ToList()) rb.Step(dt);
+            foreach (var agent in Engine.Live<AI.NavMeshAgent>().ToList()) agent.Step(dt);
+            foreach (var ps in Engine.Live<ParticleSystem>().ToList()) ps.Step();
 
             var live = Engine.colliders.Where(c => c.Live).ToList();
             var boxes = live.ToDictionary(c => c, c => c.bounds);
