@@ -384,7 +384,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random(12345);
+        static System.Random rng = new System.Random((int)DateTime.Now.Ticks);
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static float value => (float)(rng.Next() / (double)(int.MaxValue - 1));
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
