@@ -14,7 +14,7 @@ public static class Program
   hold KEY [FRAMES]     hold a key (W, A, S, D, Space, LeftShift, E, C, F, Q, Tab, Escape, 1-8, LeftArrow ...) for FRAMES frames (1)
   click [left|right]    press a mouse button for one frame
   mouse DX DY [FRAMES]  move the mouse by DX, DY each frame, for FRAMES frames (1)
-  point X Y             put the mouse pointer at screen position X, Y (used while the cursor is free)
+  point X Y             put the mouse pointer at screen position X, Y
   scroll DY             turn the scroll wheel by DY for one frame
   face NAME             turn the player and camera toward an object, as the mouse would
   set NAME VALUE        set a UI control: a field's text (one word), a toggle (on/off), a dropdown's index

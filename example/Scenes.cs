@@ -2,6 +2,7 @@
 // Prefabs are blank placeholders: an object, a collider and the game's scripts that the code looks up on it; no art.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -309,13 +310,19 @@ public static class Scenes
         Obj("Q23Q23Q23", at: new Vector3(0, 400, -4));
         Obj("Workbench", at: new Vector3(-4, 400.5f, 4), tag: "Workbench").Solid(new Vector3(2, 1, 1));
 
-        Place(wood, new Vector3(1, 400.25f, 2)); Place(wood, new Vector3(1.6f, 400.25f, 2)); Place(wood, new Vector3(2.2f, 400.25f, 2));
-        Place(stone, new Vector3(-1, 400.25f, 2)); Place(stone, new Vector3(-1.6f, 400.25f, 2));
-        Place(berries, new Vector3(0, 400.25f, 2.5f)); Place(items[11], new Vector3(0.6f, 400.25f, 2.8f));
-        Place(items[8], new Vector3(-2, 400.25f, 0)); Place(grenade, new Vector3(-2, 400.25f, -1)); Place(items[13], new Vector3(2, 400.25f, 0));
-        for (int i = 0; i < 3; i++) Place(items[37], new Vector3(2 + i * 0.6f, 400.25f, -1));
-        Place(coal, new Vector3(-1, 400.25f, -2)); Place(explodium, new Vector3(-1.6f, 400.25f, -2));
-        Place(charge, new Vector3(12, 400.25f, -12)); Place(charge, new Vector3(13, 400.25f, -12));
+        // The starter items lie in the base only in a new game; a saved game loads what was saved.
+        var save = File.ReadAllText(Application.dataPath + "/SAVE_FILE_DO_NOT_EDIT.txt");
+        bool newGame = string.IsNullOrEmpty(save) || !JsonUtility.FromJson<Data>(save).HasSaved;
+        if (newGame)
+        {
+            Place(wood, new Vector3(1, 400.25f, 2)); Place(wood, new Vector3(1.6f, 400.25f, 2)); Place(wood, new Vector3(2.2f, 400.25f, 2));
+            Place(stone, new Vector3(-1, 400.25f, 2)); Place(stone, new Vector3(-1.6f, 400.25f, 2));
+            Place(berries, new Vector3(0, 400.25f, 2.5f)); Place(items[11], new Vector3(0.6f, 400.25f, 2.8f));
+            Place(items[8], new Vector3(-2, 400.25f, 0)); Place(grenade, new Vector3(-2, 400.25f, -1)); Place(items[13], new Vector3(2, 400.25f, 0));
+            for (int i = 0; i < 3; i++) Place(items[37], new Vector3(2 + i * 0.6f, 400.25f, -1));
+            Place(coal, new Vector3(-1, 400.25f, -2)); Place(explodium, new Vector3(-1.6f, 400.25f, -2));
+            Place(charge, new Vector3(12, 400.25f, -12)); Place(charge, new Vector3(13, 400.25f, -12));
+        }
 
         var baseTree = Obj("Tree", at: new Vector3(-6, 400, 0)).Solid(new Vector3(1, 4, 1), center: new Vector3(0, 2, 0));
         baseTree.With<ItemSource>(s => { s.health = 10; s.TakeTreeDamage = true; s.DamThresh = 3; s.DefDrops = new[] { wood }; s.ChanceDrops = new[] { wood }; s.ChanceToDrop = 0.5f; s.DamageEffect = hitEffect; });
@@ -339,12 +346,12 @@ public static class Scenes
         sprinkler.transform.rotation = Quaternion.Euler(90, 0, 0);
         var spray = sprinkler.With<ParticleSystem>();
         sprinkler.With<ParticleCollision>();
-        Obj("Sprinkler Valve", at: new Vector3(10, 400.5f, 17)).Solid(Vector3.one * 0.5f).With<MultiPurposeButton>(b => { b.input = MultiPurposeButton.InputToUse.key_F; b.TheEvent = Event(spray.Play); });
+        Obj("Sprinkler Valve", at: new Vector3(10, 400.5f, 17)).Solid(Vector3.one * 0.5f).With<MultiPurposeButton>(b => { b.input = MultiPurposeButton.InputToUse.Click; b.TheEvent = Event(spray.Play); });
         var beacon = Obj("Distant Beacon", at: new Vector3(25, 400, 25));
         Obj("Beacon Light", beacon.transform).With<Light>();
         beacon.With<ViewChunks>();
         Obj("Crate", at: new Vector3(-25, 400.5f, 25)).Solid(Vector3.one).With<Rigidbody>().gameObject.With<ViewChunks>(v => v.DisableRigidbody = true);
-        Obj("Supply Drop", at: new Vector3(0, 401, 20)).With<RandomSpawner>(r => { r.sphereRadius = 1; r.defDrops = new[] { wood, stone }; r.chanceDrops = new[] { iron }; r.DropChance = 0.5f; });
+        if (newGame) Obj("Supply Drop", at: new Vector3(0, 401, 20)).With<RandomSpawner>(r => { r.sphereRadius = 1; r.defDrops = new[] { wood, stone }; r.chanceDrops = new[] { iron }; r.DropChance = 0.5f; });
         Obj("Sign", at: new Vector3(0, 402, 6)).With<MeshRenderer>().gameObject.With<SetSortingOrder>(s => s.setTo = 3);
         Obj("Dissolving Crystal", at: new Vector3(-3, 401, 8)).With<MeshRenderer>().gameObject.With<U10PS_DissolveOverTime>();
         Obj("Snowy Rock", at: new Vector3(3, 401, 8)).With<MeshRenderer>().gameObject.With<U10PS_SnowOverTime>();
@@ -412,15 +419,18 @@ public static class Scenes
             t.BiomeThreshRange = new Vector2(0.4f, 0.6f); t.MountMaskFreqDiv = new Vector2(80, 120); t.MountNoiseFreqMult = new Vector2(0.03f, 0.06f);
         });
 
+        var rock = Source("Rock", new Vector3(1, 1, 1), false, stone);
+        var scatterPlacer = Engine.Prefab(Obj("Scatter Placer"));
+        scatterPlacer.With<ScatterPlacer>(p => { p.AvailiableScatters = new[] { rock }; p.ToDestroy = scatterPlacer; p.CannotBeUnderwater = true; });
         var planet = Obj("Planet");
         var types = planet.With<ScatterTypes>(s =>
         {
-            s.Probe = probe; s.Rocks = Source("Rock", new Vector3(1, 1, 1), false, stone);
+            s.Probe = probe; s.Rocks = rock;
             s.ExoticHazards = lily; s.AridHazards = carver;
             s.MoltenHazards = fire; s.GlacialHazards = Hazard("Ice Spikes", Damager.tyepeof.Collision, Damager.coolType.Timer);
-            s.RadiatedHazards = Hazard("Radiation Pool", Damager.tyepeof.Trigger, Damager.coolType.Distance);
+            s.RadiatedHazards = Hazard("Radiation Pool", Damager.tyepeof.Trigger, Damager.coolType.None);
             s.HazardAmounts = new float[] { 0, 2, 3, 3, 0, 3, 3 };
-            s.Grasses = new[] { grassPlacer };
+            s.Grasses = new[] { grassPlacer, scatterPlacer };
             s.Specials = new[] { caveEntrance }; s.Anomalies = new[] { portal };
             s.watercolourAs = new[] { new Color(0, 0.3f, 0.8f), new Color(0, 0.6f, 0.4f), new Color(0.8f, 0.2f, 0) };
             s.watercolourBs = new[] { new Color(0, 0.1f, 0.4f), new Color(0, 0.3f, 0.2f), new Color(0.4f, 0.1f, 0) };
@@ -443,7 +453,7 @@ public static class Scenes
             o.Titan = Source("Titanium Deposit", Vector3.one, false, titanium, 5); o.Explodium = Source("Explodium Deposit", Vector3.one, false, explodium, 5);
             o.Exosilicon = Source("Exosilicon Deposit", Vector3.one, false, exosilicon, 5);
             o.IronDistributions = new[] { 6, 12, 18, 24, 36 }; o.CoalDistributions = new[] { 6, 12, 18, 24, 36 }; o.TitanDistributions = new[] { 3, 6, 9, 12, 18 };
-            o.ExplodiumDistribs = new[] { 2, 4, 6, 8 }; o.ExosilDistribs = new[] { 2, 4, 6, 8 };
+            o.ExplodiumDistribs = new[] { 2, 4, 6, 8, 12 }; o.ExosilDistribs = new[] { 2, 4, 6, 8, 12 };
         });
         var villages = planet.With<VillageSpawner>(v =>
         {

@@ -87,7 +87,7 @@ public class DuneCarverAI : MonoBehaviour
             if (Vector3.Distance(transform.position, player.position) <= ChaseRange)
             {
                 transform.LookAt(player.position);
-                transform.rotation = new Quaternion(0, transform.rotation.y, 0, 0);
+                transform.rotation = new Quaternion(0, transform.rotation.y, 0, transform.rotation.w);
             }
             if (Vector3.Distance(transform.position, player.position) <= AttackRange)
             {
@@ -104,7 +104,7 @@ public class DuneCarverAI : MonoBehaviour
         agent.velocity = Vector3.zero;
 
         transform.LookAt(player.position);
-        transform.rotation = new Quaternion(0, transform.rotation.y, 0, 0);
+        transform.rotation = new Quaternion(0, transform.rotation.y, 0, transform.rotation.w);
         anim.SetTrigger("Attack");
 
         // The agent stays stopped for the 6.25 second cooldown.

@@ -57,13 +57,13 @@ public class OreScatterer : MonoBehaviour
             ExosilDistrib = ExosilDistribs[3];
         }
         
-        // Size 1500 needs a fifth entry only in the iron, coal and titan arrays; explodium and
-        // exosilicon keep whatever counts they already held.
         if(Size == 1500)
         {
             IronDistrib = IronDistributions[4];
             CoalDistrib = CoalDistributions[4];
             TitanDistrib = TitanDistributions[4];
+            ExplodiumDistrib = ExplodiumDistribs[4];
+            ExosilDistrib = ExosilDistribs[4];
         }
 
         // Start must have run first, because SM is only found there.

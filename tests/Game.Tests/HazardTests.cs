@@ -96,7 +96,6 @@ public class HazardTests : Play
     [Theory]
     [InlineData(Damager.coolType.Timer, 0, 0, 1)]
     [InlineData(Damager.coolType.Distance, 0, 1, 0)]
-    [InlineData(Damager.coolType.None, 10, 1, 60)]
     public void DamagerCooldownKinds(Damager.coolType kind, int hitsOverTenSteps, int hitsOnReturn, int hitsOverASecond)
     {
         var pool = Get<Damager>("Acid Pool");
@@ -127,6 +126,20 @@ public class HazardTests : Play
     }
 
     [Fact]
+    public void RadiationPoolHurtsOnEveryStepWhileThePlayerStandsInIt()
+    {
+        Decide(Decider.PlanetTypes.Radiated);
+        var pool = Clone("Radiation Pool").transform.position;
+        Put(pool + Vector3.up * 0.1f);
+        float before = Health.currentHeath;
+        Engine.Run(3);
+        Assert.Equal(before - 15, Health.currentHeath);
+        Put(pool + new Vector3(5, 0.1f, 0));
+        Engine.Run(3);
+        Assert.Equal(before - 15, Health.currentHeath);
+    }
+
+    [Fact]
     public void PlanetWaterTakesItsColoursAndHurtsAndSplashesThePlayer()
     {
         Decide(Decider.PlanetTypes.Radiated);
@@ -148,13 +161,15 @@ public class HazardTests : Play
     [Fact]
     public void DuneCarverClosesInHitsThroughItsDamagePointAndPauses()
     {
-        var carver = UnityEngine.Object.Instantiate(Get<ScatterTypes>("Planet").AridHazards, Player.transform.position + new Vector3(0, 0, 12), Quaternion.identity);
+        var carver = UnityEngine.Object.Instantiate(Get<ScatterTypes>("Planet").AridHazards, Player.transform.position + new Vector3(0, 0, -12), Quaternion.identity);
         var (agent, attacks) = (carver.GetComponent<NavMeshAgent>(), carver.GetComponent<Animator>().triggers);
         Run("wait 5");
         Assert.InRange(Vector3.Distance(carver.transform.position, Player.transform.position), 0, 3);
         Assert.Equal(new[] { "Attack" }, attacks);
         Assert.True(agent.isStopped);
-        Run("hold W 20", "wait 0.5");
+        var damagePoint = carver.GetComponent<DuneCarverAI>().damagePoint.position;
+        Assert.True(Flat(damagePoint, Player.transform.position) < Flat(carver.transform.position, Player.transform.position));
+        Run("hold S 20", "wait 0.5");
         Assert.Equal(40, Health.currentHeath);
         Run("wait 4.5");
         Assert.True(agent.isStopped);
@@ -309,6 +324,8 @@ public class HazardTests : Play
     {
         GoTo("Sprinkler Valve");
         Run("hold F", "wait 0.1");
+        Assert.False(Get<ExtinguishableFire>("Campfire").IsExtinguished);
+        Run("click", "wait 0.1");
         Assert.True(Get<ExtinguishableFire>("Campfire").IsExtinguished);
         Assert.False(Get<ParticleSystem>("Flames").isPlaying);
     }

@@ -284,8 +284,11 @@ public class InventoryTests : Play
         Assert.Equal(40, Health.currentHeath);
         Assert.Equal((1, 1), (Inventory.contents[0], Inventory.amountPerSlot[0]));
         Assert.True(HasButton(1, "Wood"));
+        var loaded = Object.FindObjectsOfType<ResourcePickup>().Where(p => p.transform.position.y > 400).ToList();
+        Assert.Equal(lying.Count, loaded.Count);
         foreach (var (id, at) in lying)
-            Assert.Contains(Object.FindObjectsOfType<ResourcePickup>(), p => p.ItemID == id && p.name.EndsWith("(Clone)") && Vector3.Distance(p.transform.position, at) < 0.1f);
+            Assert.Single(loaded, p => p.ItemID == id && Vector3.Distance(p.transform.position, at) < 0.1f);
+        Assert.Throws<System.ArgumentException>(() => Find("Supply Drop"));
     }
 
     [Fact]

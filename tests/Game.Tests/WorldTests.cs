@@ -102,8 +102,13 @@ public class WorldTests : Play
     public void DecideScattersOnlyOnValidGround()
     {
         var d = Planet(Planets.Lush);
-        // Not scattered: grass placers (at 15), caves (30 below) and the supply drop's item.
-        foreach (var s in Children("Scatters").Where(s => !new[] { "Grass Placer(Clone)", "Cave(Clone)", "Iron(Clone)" }.Contains(s.name)))
+        // Placers drop their rocks onto dry ground and are removed; one whose ray missed stays at 15.
+        var placed = Children("Scatters").Where(s => s.name == "Rock(Clone)" && s.GetChild(0).tag != "Scenery").ToList();
+        Assert.NotEmpty(placed);
+        Assert.All(placed, s => Assert.True(s.position.y >= d.WaterLevel && Physics.Raycast(s.position + Vector3.up * 0.01f, Vector3.down, out var ground, 0.1f) && ground.collider.name == "Terrain"));
+        Assert.Equal(5, placed.Count + Count("Scatter Placer"));
+        // Not scattered: placers (at 15), caves (30 below) and the supply drop's item.
+        foreach (var s in Children("Scatters").Except(placed).Where(s => !new[] { "Grass Placer(Clone)", "Scatter Placer(Clone)", "Cave(Clone)", "Iron(Clone)" }.Contains(s.name)))
         {
             Assert.InRange(s.position.y, -5, 25);
             if (s.name.Contains("Coral")) Assert.True(s.position.y <= d.WaterLevel, s.name);
@@ -160,39 +165,36 @@ public class WorldTests : Play
             ores.Begin(size);
             return new[] { ores.IronDistrib, ores.CoalDistrib, ores.TitanDistrib, ores.ExplodiumDistrib, ores.ExosilDistrib };
         }
+        Assert.Equal(new float[] { 36, 36, 18, 12, 12 }, Counts(1500));
+        Assert.Equal((12, 12), (Count("Explodium Deposit"), Count("Exosilicon Deposit")));
         Assert.Equal(new float[] { 6, 6, 3, 2, 2 }, Counts(250));
         Assert.Equal(new float[] { 24, 24, 12, 8, 8 }, Counts(1000));
-        Assert.Equal(new float[] { 36, 36, 18, 8, 8 }, Counts(1500));
-        Assert.Equal(new float[] { 36, 36, 18, 8, 8 }, Counts(600));
-        Assert.Equal(6 + 24 + 36 + 36, Count("Iron Deposit"));
+        Assert.Equal(new float[] { 24, 24, 12, 8, 8 }, Counts(600));
+        Assert.Equal(36 + 6 + 24 + 24, Count("Iron Deposit"));
     }
 
     [Fact]
     public void ScatterPlacerDropsItsPickOnValidGroundOnly()
     {
         var floor = Floor(3);
-        var rock = Get<ScatterTypes>("Planet").Rocks;
-        GameObject Marker(bool dry)
+        var prefab = Get<ScatterTypes>("Planet").Grasses.Single(g => g.GetComponent<ScatterPlacer>());
+        GameObject Placer()
         {
-            var marker = new GameObject("Marker");
-            marker.transform.position = new Vector3(50, 15, 50);
-            var placer = marker.AddComponent<ScatterPlacer>();
-            placer.AvailiableScatters = new[] { rock };
-            placer.ToDestroy = marker;
-            placer.CannotBeUnderwater = dry;
+            var placer = Object.Instantiate(prefab, new Vector3(50, 15, 50), Quaternion.identity, Find("Scatters").transform);
             Engine.Step();
-            return marker;
+            return placer;
         }
-        Assert.False(Marker(false));
+        Assert.False(Placer());
         Assert.True(Find("Rock").transform.position == new Vector3(50, 3, 50));
         Assert.Equal(Find("Scatters").transform, Find("Rock").transform.parent);
         var mg = Get<MeshGenerator>("Terrain");
         mg.HasWater = true;
         mg.WaterLevel = 4;
         Find("Rock").SetActive(false);
-        Assert.True(Marker(true));
+        Assert.True(Placer());
+        mg.WaterLevel = 2;
         floor.layer = LayerMask.NameToLayer("Scenery");
-        Assert.True(Marker(false));
+        Assert.True(Placer());
         Assert.Equal(1, Count("Rock"));
     }
 
