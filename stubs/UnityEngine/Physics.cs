@@ -19,7 +19,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider;
-        public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.attachedRigidbody ? collider.attachedRigidbody.transform : collider.transform;
     }
 
@@ -67,27 +66,6 @@ namespace UnityEngine
         public Vector3 center;
         public float radius = 0.5f, height = 2;
         internal override Bounds WorldBounds() => new Bounds(transform.TransformPoint(center), Abs(Vector3.Scale(transform.lossyScale, new Vector3(radius * 2, height, radius * 2))));
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        float WorldRadius { get { var s = Abs(transform.lossyScale); return radius * Math.Max(s.x, Math.Max(s.y, s.z)); } }
-        internal override Bounds WorldBounds() => new Bounds(transform.TransformPoint(center), Vector3.one * WorldRadius * 2);
-        internal override bool Cast(Ray ray, float max, out RaycastHit hit)
-        {
-            hit = default;
-            Vector3 c = bounds.center, m = ray.origin - c;
-            float r = WorldRadius, b = Vector3.Dot(m, ray.direction), q = Vector3.Dot(m, m) - r * r;
-            if (q <= 0 || b > 0) return false;
-            float disc = b * b - q;
-            if (disc < 0) return false;
-            float t = -b - (float)Math.Sqrt(disc);
-            if (t > max) return false;
-            hit = new RaycastHit { distance = t, point = ray.GetPoint(t), normal = (ray.GetPoint(t) - c).normalized, collider = this };
-            return true;
-        }
     }
 
     /// <summary>Tests the mesh's triangles, bucketed on a grid over x and z so that rays over a large terrain stay quick.</summary>

@@ -59,9 +59,9 @@ namespace UnityEngine
     public class Texture : Object { }
     public class Texture2D : Texture
     {
-        public readonly int width, height;
+        public readonly int width;
         readonly Color[] pixels;
-        public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
+        public Texture2D(int width, int height) { this.width = width; pixels = new Color[width * height]; }
         public void SetPixel(int x, int y, Color color) => pixels[y * width + x] = color;
         public Color GetPixel(int x, int y) => pixels[y * width + x];
         public void Apply() { }
@@ -79,14 +79,13 @@ namespace UnityEngine
         Vector3[] verts = new Vector3[0];
         int[] tris = new int[0];
         public Color[] colors = new Color[0];
-        public Vector3[] normals = new Vector3[0];
         public Bounds bounds;
         public Rendering.IndexFormat indexFormat;
         public Vector3[] vertices { get => verts; set { verts = value; version++; } }
         public int[] triangles { get => tris; set { tris = value; version++; } }
         /// <summary>A long here, so that the game's array of the count and int literals has a type.</summary>
         public long GetIndexCount(int submesh) => tris.Length;
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; }
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; colors = new Color[0]; }
         /// <summary>The box around the vertices placed by the matrix; the mesh must have vertices.</summary>
         internal Bounds WorldBounds(Matrix4x4 m)
         {
@@ -101,13 +100,6 @@ namespace UnityEngine
         }
         public void RecalculateNormals()
         {
-            var n = new Vector3[verts.Length];
-            for (int i = 0; i + 2 < tris.Length; i += 3)
-            {
-                var face = Vector3.Cross(verts[tris[i + 1]] - verts[tris[i]], verts[tris[i + 2]] - verts[tris[i]]);
-                n[tris[i]] += face; n[tris[i + 1]] += face; n[tris[i + 2]] += face;
-            }
-            normals = n.Select(v => v.normalized).ToArray();
         }
         public void CombineMeshes(CombineInstance[] combine)
         {
@@ -156,7 +148,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float intensity = 1;
-        public Color color = Color.white;
     }
 
     public class Camera : Behaviour
@@ -176,11 +167,9 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public Dictionary<string, float> floats = new Dictionary<string, float>();
         public List<string> triggers = new List<string>();
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
-        public void SetFloat(string name, float value) => floats[name] = value;
         public void SetTrigger(string name) => triggers.Add(name);
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         public static float deltaTime => 1 / 60f;
         public static float fixedDeltaTime => 1 / 60f;
-        public static float time => (float)Engine.now;
         public static int frameCount { get; internal set; }
     }
 
