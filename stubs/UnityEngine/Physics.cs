@@ -374,7 +374,7 @@ namespace UnityEngine.AI
     /// <summary>Walks straight toward its destination at its speed, kept on the ground.</summary>
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, stoppingDistance = 0.1f;
+        public float speed = 3.5f;
         public bool isStopped;
         public Vector3 velocity, destination;
         bool hasPath;
@@ -384,7 +384,7 @@ namespace UnityEngine.AI
         {
             var to = destination - transform.position;
             to.y = 0;
-            if (!enabled || isStopped || !hasPath || to.magnitude <= stoppingDistance) { velocity = Vector3.zero; return; }
+            if (!enabled || isStopped || !hasPath || to.magnitude <= 0.1f) { velocity = Vector3.zero; return; }
             var next = transform.position + to.normalized * Math.Min(speed * dt, to.magnitude);
             if (NavMesh.SamplePosition(next, out var ground, 2, NavMesh.AllAreas)) next.y = ground.position.y;
             velocity = to.normalized * speed;

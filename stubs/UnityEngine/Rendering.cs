@@ -98,9 +98,7 @@ namespace UnityEngine
             bounds = new Bounds(verts.Length > 0 ? verts[0] : Vector3.zero, Vector3.zero);
             foreach (var v in verts) bounds.Encapsulate(v);
         }
-        public void RecalculateNormals()
-        {
-        }
+        public void RecalculateNormals() { }
         public void CombineMeshes(CombineInstance[] combine)
         {
             var v = new List<Vector3>();
