@@ -405,8 +405,6 @@ public static class Scenes
 
         // ---- The planet side ----
         var scatters = Obj("Scatters").transform;
-        // The ground under and around the largest map, so that rays that miss the terrain still land on something.
-        Obj("World Floor", at: new Vector3(750, -10.5f, 750)).Solid(new Vector3(4000, 1, 4000));
         var terrain = Obj("Terrain");
         terrain.With<MeshFilter>();
         terrain.With<MeshCollider>();
@@ -476,9 +474,10 @@ public static class Scenes
         var challenge = Obj("AnomalyChallenge", at: new Vector3(0, 1000, 0), active: false);
         Obj("Challenge Floor", challenge.transform).Solid(new Vector3(100, 1, 10), center: new Vector3(30, -0.5f, 0));
         var spots = new[] { new Vector3(0, 1000, 0), new Vector3(20, 1000, 0), new Vector3(40, 1000, 0), new Vector3(60, 1000, 0) };
-        foreach (var spot in spots)
-            Obj("Challenge Exit", challenge.transform, spot - challenge.transform.position + new Vector3(2, 0.5f, 0)).Solid(Vector3.one)
-                .With<AnomalyExit>(e => { e.Distance = 3; e.ChallengeWorld = challenge; e.TPeffect = tpEffect; e.tpChangeSpeed = 0.02f; e.Drops = new[] { titanium, exosilicon }; });
+        int[] levels = { 1, 1, 2, 3 }, indices = { 0, 1, 0, 0 };
+        for (int i = 0; i < spots.Length; i++)
+            Obj("Challenge Exit", challenge.transform, spots[i] - challenge.transform.position + new Vector3(2, 0.5f, 0)).Solid(Vector3.one)
+                .With<AnomalyExit>(e => { e.Distance = 3; e.ChallengeWorld = challenge; e.TPeffect = tpEffect; e.tpChangeSpeed = 0.02f; e.Drops = new[] { titanium, exosilicon }; e.levelIndex = levels[i]; e.ChalIndex = indices[i]; });
         Obj("Anomaly Challenges").With<AnomalyChallenges>(a => { a.Lvl1Challenges = spots.Take(2).ToList(); a.Lvl2Challenges = spots.Skip(2).Take(1).ToList(); a.Lvl3Challenges = spots.Skip(3).ToList(); });
 
         planet.With<Decider>(d =>

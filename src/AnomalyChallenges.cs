@@ -17,10 +17,9 @@ public class AnomalyChallenges : MonoBehaviour
 
     private void Start()
     {
-        // These are list references, not copies, so removing from a Current list also removes from
-        // the Lvl list.
-        L1Current = Lvl1Challenges;
-        L2Current = Lvl2Challenges;
-        L3Current = Lvl3Challenges;
+        // Copies, so the Lvl lists keep every challenge while used ones leave the Current lists.
+        L1Current = new List<Vector3>(Lvl1Challenges);
+        L2Current = new List<Vector3>(Lvl2Challenges);
+        L3Current = new List<Vector3>(Lvl3Challenges);
     }
 }

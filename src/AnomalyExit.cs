@@ -85,20 +85,21 @@ public class AnomalyExit : MonoBehaviour
             Instantiate(Drops[i], pos, Quaternion.identity);
         }
 
-        // levelIndex 1 to 3 picks the list, and ChalIndex must be a valid index into it.
+        // levelIndex 1 to 3 picks the list, and ChalIndex is this challenge's index in its Lvl list;
+        // removing it again after the entry portal did changes nothing.
         if (levelIndex == 1)
         {
-            FindObjectOfType<AnomalyChallenges>().L1Current.Remove(FindObjectOfType<AnomalyChallenges>().L1Current[ChalIndex]);
+            FindObjectOfType<AnomalyChallenges>().L1Current.Remove(FindObjectOfType<AnomalyChallenges>().Lvl1Challenges[ChalIndex]);
         }
 
         if (levelIndex == 2)
         {
-            FindObjectOfType<AnomalyChallenges>().L2Current.Remove(FindObjectOfType<AnomalyChallenges>().L2Current[ChalIndex]);
+            FindObjectOfType<AnomalyChallenges>().L2Current.Remove(FindObjectOfType<AnomalyChallenges>().Lvl2Challenges[ChalIndex]);
         }
 
         if (levelIndex == 3)
         {
-            FindObjectOfType<AnomalyChallenges>().L3Current.Remove(FindObjectOfType<AnomalyChallenges>().L3Current[ChalIndex]);
+            FindObjectOfType<AnomalyChallenges>().L3Current.Remove(FindObjectOfType<AnomalyChallenges>().Lvl3Challenges[ChalIndex]);
         }
 
         // The challenge world is hidden only after the drops have been spawned.

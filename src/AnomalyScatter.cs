@@ -42,9 +42,9 @@ public class AnomalyScatter : MonoBehaviour
 
         topDef = topPart.position;
         bottomDef = bottomPart.position;
-        // The top half opens 0.75 units up; the bottom target is offset 75 units down.
+        // The top half opens 0.75 units up and the bottom half 0.75 units down.
         topOpen = new Vector3(topPart.position.x, topPart.position.y + 0.75f, topPart.position.z);
-        bottomOpen = new Vector3(bottomPart.position.x, bottomPart.position.y - 75, bottomPart.position.z);
+        bottomOpen = new Vector3(bottomPart.position.x, bottomPart.position.y - 0.75f, bottomPart.position.z);
 
         // Finds the challenge world by name, so an object named AnomalyChallenge must exist and be
         // active when this starts.

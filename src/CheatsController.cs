@@ -30,7 +30,7 @@ public class CheatsController : MonoBehaviour
     public void Spawn()
     {
         // Spawn needs an Index above 0 and within Items, and an Amount above 0.
-        if(Index > 0 && Amount > 0)
+        if(Index > 0 && Index < Items.Length && Amount > 0)
         {
             for (int i = 0; i < Amount; i++)
             {

@@ -77,8 +77,12 @@ public class Explosive : MonoBehaviour
         Explode();
     }
 
+    bool exploded;
     void Explode()
     {
+        // Two blasts in one frame can both tick this explosive; only the first goes off.
+        if (exploded) return;
+        exploded = true;
         GameObject e = Instantiate(effect, transform.position, Quaternion.identity);
         e.transform.localScale = new Vector3(maxRange, maxRange, maxRange);
 

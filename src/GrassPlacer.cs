@@ -27,12 +27,14 @@ public class GrassPlacer : MonoBehaviour
             for (int x = 0; x < i; x++)
             {
                 Bounds b = new Bounds(transform.position, boundsSize);
+                // Counts the retries of this placement: a rejected point sets looper to -1, so the
+                // looper++ step brings it back to 0 and the loop tries a new point, up to five times.
+                float loops = 0;
                 for (int looper = 0; looper == 0; looper++)
                 {
                     Vector3 placePos = RandomPoint(b);
 
                     RaycastHit hit;
-                    float loops = 0;
                     // With no collider within 100 units below the point, nothing is placed for
                     // that attempt, so the final count can fall below i.
                     if (Physics.Raycast(placePos, Vector3.down, out hit, 100))
@@ -40,7 +42,7 @@ public class GrassPlacer : MonoBehaviour
                         // Scenery is matched by tag or by layer, so either one keeps grass off it.
                         if (hit.transform.CompareTag("Scenery") || hit.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
                         {
-                            looper = 0;
+                            looper = -1;
                             if (!(loops < 5))
                             {
                                 break;
@@ -53,7 +55,7 @@ public class GrassPlacer : MonoBehaviour
                         // height is accepted.
                         if (gen.HasWater && hit.point.y < FindObjectOfType<MeshGenerator>().WaterLevel)
                         {
-                            looper = 0;
+                            looper = -1;
                             if (!(loops < 5))
                             {
                                 break;

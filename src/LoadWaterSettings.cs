@@ -23,6 +23,12 @@ public class LoadWaterSettings : MonoBehaviour
         renderer.material = runtimeMat;
     }
 
+    private void OnDestroy()
+    {
+        // The copy belongs to this instance, so it goes with it.
+        Destroy(runtimeMat);
+    }
+
     /// <summary>
     /// Static, so other code sets these values and each instance picks them up on its next Update.
     /// </summary>

@@ -63,7 +63,7 @@ public class Perlin3d : MonoBehaviour
         // instance left at zero.
         argsBuffer = new ComputeBuffer(1, 4 * 5, ComputeBufferType.IndirectArguments);
 
-        argsBuffer.SetData(new[] {mesh.GetIndexCount(0), (uint) numInstances, 0, 0, 0});
+        argsBuffer.SetData(new uint[] {mesh.GetIndexCount(0), (uint) numInstances, 0, 0, 0});
 
         material.SetBuffer("PositionBuffer", positionsBuffer);
 
@@ -74,6 +74,8 @@ public class Perlin3d : MonoBehaviour
     {
         positionsBuffer.Release();
         positionsBuffer = null;
+        argsBuffer.Release();
+        argsBuffer = null;
     }
 
     private void Start()

@@ -16,6 +16,7 @@ public class PerlinVisualiser : MonoBehaviour
     Vector2 mouseDistance;
 
     public float moveSpeed;
+    Texture2D shownTexture;
 
     void Start()
     {
@@ -26,8 +27,11 @@ public class PerlinVisualiser : MonoBehaviour
 
     void Update()
     {
-        // A new texture is built every frame; at 256 × 256 that is 65,536 samples per frame.
-        gameObject.GetComponent<Renderer>().material.mainTexture = GenerateTexture();
+        // A new texture is built every frame; at 256 × 256 that is 65,536 samples per frame. The
+        // last frame's texture is destroyed, so only one is kept.
+        Destroy(shownTexture);
+        shownTexture = GenerateTexture();
+        gameObject.GetComponent<Renderer>().material.mainTexture = shownTexture;
 
         lookInput.x = Input.mousePosition.x;
         lookInput.y = Input.mousePosition.y;

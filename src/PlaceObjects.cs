@@ -31,7 +31,7 @@ public class PlaceObjects : MonoBehaviour
         }
 
     
-        // Q with no piece chosen by keys 1 to 3 instantiates a null prefab.
+        // Q does nothing until keys 1 to 3 have chosen a piece.
         HandleKeyDown();
 
         if(ObjectCurrentPlaced != null)
@@ -63,7 +63,7 @@ public class PlaceObjects : MonoBehaviour
 
     void HandleKeyDown()
     {
-        if(Input.GetKeyDown(KeyCode.Q))
+        if(Input.GetKeyDown(KeyCode.Q) && PlaceableObject != null)
         {
             if(ObjectCurrentPlaced == null)
             {

@@ -37,7 +37,7 @@ public class RemoteDetonator : MonoBehaviour
                     if(Armed == false)
                     {
                         //if not armed, take the closest detonatable explosive and select it as selectedboomer
-                        Explosive selected = new Explosive();
+                        Explosive selected = null;
                         // Explosives 10,000 or more units away are never picked.
                         float near = 10000;
 
@@ -58,10 +58,10 @@ public class RemoteDetonator : MonoBehaviour
                             }
                         }
 
-                        // This arms the detonator even when no explosive was found.
+                        // The detonator arms only when an explosive was found.
                         selectedBoomer = selected;
 
-                        Armed = true;
+                        Armed = selected != null;
                     }
 
                     else if (Armed == true)

@@ -39,12 +39,6 @@ public class ScatterManager : MonoBehaviour
 
     public void ScatterByLayer(GameObject LowestOB, float MiddleDist, GameObject UpperOB, float circleSize, float amount, float maxY)
     {
-        // gets a random position around circle(radius circleSize) and converts it to Vector3
-        Vector2 ran = UnityEngine.Random.insideUnitCircle * circleSize;
-        // The point is chosen once, outside the loop, so every copy for this call uses the same
-        // spot.
-        Vector3 RandomPoint = new Vector3(ran.x, 100, ran.y);
-
         //repeats for as many as amount
         for (int i = 0; i < amount; i++)
         {
@@ -54,13 +48,18 @@ public class ScatterManager : MonoBehaviour
             //used to protect against a failed instantiation by looing again, less likely than otherwise 
             for (int a = 0; a == 0; a++)
             {
+                // gets a random position around circle(radius circleSize) and converts it to Vector3
+                // (inside the loop, so each copy and each retry gets a spot of its own)
+                Vector2 ran = UnityEngine.Random.insideUnitCircle * circleSize;
+                Vector3 RandomPoint = new Vector3(ran.x, 100, ran.y);
+
                 //shoots a ray down from RandomPoint to create y
                 RaycastHit hit;
                 Physics.Raycast(RandomPoint, Vector3.down, out hit);
                 float y = hit.point.y - 0.1f;
 
                 //checks if criteria (below is -5, and height > maxy) has been met, and if it hit scenery
-                if (y < -5f)
+                if (y < -5f || hit.collider == null)
                 {
                     // Setting a to -1 makes the a++ step restore 0, so the inner loop runs again
                     // with a fresh try.
@@ -130,7 +129,7 @@ public class ScatterManager : MonoBehaviour
                     }
                 }
 
-                if(y < -5)
+                if(y < -5 || hit.collider == null)
                 {
                     a = -1; if (fails > 5) { Debug.Log("Failed, Breaking: " + Ob.name); break; } fails++; continue;
                 }

@@ -25,9 +25,8 @@ public class ScatterPlacer : MonoBehaviour
         Physics.Raycast(transform.position, Vector3.down, out hit);
         float hitHeight = hit.point.y;
 
-        // Ground points below -5 or above 25 are rejected, so a ray that hits nothing is skipped
-        // too, since its hit point stays at the origin height.
-        if (hitHeight < -5)
+        // Ground points below -5 or above 25 are rejected, and so is a ray that hits nothing.
+        if (hitHeight < -5 || hit.collider == null)
             return;
 
         if (CannotBeUnderwater)
@@ -45,7 +44,7 @@ public class ScatterPlacer : MonoBehaviour
             return;
 
         if (OrientToNormal)
-            Instantiate(toPlace, hit.point, Quaternion.Euler(hit.normal), scatterParent);
+            Instantiate(toPlace, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal), scatterParent);
         else
             Instantiate(toPlace, hit.point, Quaternion.Euler(0, Random.Range(0, 360), 0), scatterParent);
 

@@ -91,8 +91,8 @@ public class SpaceShip : MonoBehaviour
     }
     IEnumerator warpWait()
     {
-        // Set at the start of the warp, so Land is allowed even before generation finishes.
-        HasEnteredOrbit = true;
+        // Cleared for the warp and set once the new planet is generated, so Land waits for its ground.
+        HasEnteredOrbit = false;
 
         warpLights.Play();
         state = State.Warping;
@@ -140,6 +140,7 @@ public class SpaceShip : MonoBehaviour
         // A short wait lets the loading screen render before Decide runs.
         yield return new WaitForSeconds(0.01f);
         dec.Decide();
+        HasEnteredOrbit = true;
     }
     private void Update()
     {

@@ -137,8 +137,8 @@ public class Trader : MonoBehaviour
             {
                 // F toggles the menu. Opening it frees the cursor, stops the agent, fills the
                 // title and quote, spawns one trade under each trade point and freezes player look
-                // and movement.
-                if (MenuOpen == false)
+                // and movement. While another trader holds the shared menu open, F here does nothing.
+                if (MenuOpen == false && !tradingMenu.activeSelf)
                 {
                     Cursor.lockState = CursorLockMode.None;
                     Cursor.visible = true;
@@ -186,7 +186,7 @@ public class Trader : MonoBehaviour
                     player.GetComponent<Rigidbody>().velocity = Vector3.zero;
 
                 }
-                else
+                else if (MenuOpen)
                 {
                     Cursor.lockState = CursorLockMode.Locked;
                     Cursor.visible = false;

@@ -96,7 +96,7 @@ public class VillageSpawner : MonoBehaviour
                         i--; continue;
                 }
 
-                if(Building.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
+                if(Building.collider == null || Building.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
                 {
                     i--; continue;
                 }
@@ -137,7 +137,7 @@ public class VillageSpawner : MonoBehaviour
                 {
                     i--; continue;
                 }
-                if(Building.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
+                if(Building.collider == null || Building.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
                 {
                     i--; continue;
                 }
@@ -161,13 +161,14 @@ public class VillageSpawner : MonoBehaviour
 
                 float BuildingY = Building.point.y - 0.1f;
 
-                // There is no check for heights below -5 here, unlike the other building loops.
+                // There is no check for heights below -5 here, unlike the other building loops; a ray
+                // that hits nothing is rejected with scenery.
                 if (MG.HasWater && BuildingY <= MG.WaterLevel)
                 {
                     i--; continue;
                 }
 
-                if (Building.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
+                if (Building.collider == null || Building.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
                 {
                     i--; continue;
                 }
@@ -182,8 +183,9 @@ public class VillageSpawner : MonoBehaviour
                 }
             }
 
-            //spawn villagers from villagerAmount
-            for(int i = 0; i < UnityEngine.Random.Range(villagerAmount.x, villagerAmount.y); i++)
+            //spawn villagers from villagerAmount, drawn once per village
+            float villagerCount = UnityEngine.Random.Range(villagerAmount.x, villagerAmount.y);
+            for(int i = 0; i < villagerCount; i++)
             {
                 float VillX = UnityEngine.Random.Range(TownCentre.transform.position.x - BuildingRadius, TownCentre.transform.position.x + BuildingRadius);
                 float VillZ = UnityEngine.Random.Range(TownCentre.transform.position.z - BuildingRadius, TownCentre.transform.position.z + BuildingRadius);
@@ -192,8 +194,13 @@ public class VillageSpawner : MonoBehaviour
                 Physics.Raycast(new Vector3(VillX, 50, VillZ), Vector3.down, out Villa);
                 float VillY = Villa.point.y - 0.1f;
 
-                // Villagers skip the water check, so they may be placed below the water level.
-                if(Villa.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
+                // Villagers are kept above the water level, like the buildings.
+                if (MG.HasWater && VillY <= MG.WaterLevel)
+                {
+                    i--; continue;
+                }
+
+                if(Villa.collider == null || Villa.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
                 {
                     i--; continue;
                 }

@@ -48,9 +48,10 @@ public class craftingReciepe : MonoBehaviour
                 {
                     int currentRequired = Reciepe[i];
 
-                    // IndexOf finds only the first slot holding the ID, so a second stack of the
-                    // same item is never used here.
+                    // Takes from the first slot holding the ID that still has units, so a second
+                    // stack of the same item is used once the first runs out.
                     int index = System.Array.IndexOf(contents, currentRequired);
+                    while (index != -1 && amountPerSlot[index] == 0) index = System.Array.IndexOf(contents, currentRequired, index + 1);
 
                     if (index != -1)
                     {
@@ -108,6 +109,7 @@ public class craftingReciepe : MonoBehaviour
                 int currentRequired = Reciepe[i];
 
                 int index = System.Array.IndexOf(contents, currentRequired);
+                while (index != -1 && amountPerSlot[index] == 0) index = System.Array.IndexOf(contents, currentRequired, index + 1);
 
                 Debug.Log(index);
                 if (index != -1)

@@ -61,9 +61,8 @@ public class playerHealth : MonoBehaviour {
     public void ResetPlayerHealth () {
         this.Anim.SetTrigger ("Un-Die");
         this.handAnim.SetTrigger("Un-Die");
-        // Adds 100 and then clamps, so health ends at -20 + 100 = 80 when it was -20 and MaxHealth
-        // is 100.
-        this.Heal (100f);
+        // Respawns at full health, however far below zero the last hit left it.
+        this.currentHeath = this.MaxHealth;
         this.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
 
         this.GetComponentInChildren<FirstPersonLook>().enabled = true;

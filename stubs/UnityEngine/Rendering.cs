@@ -83,8 +83,7 @@ namespace UnityEngine
         public Rendering.IndexFormat indexFormat;
         public Vector3[] vertices { get => verts; set { verts = value; version++; } }
         public int[] triangles { get => tris; set { tris = value; version++; } }
-        /// <summary>A long here, so that the game's array of the count and int literals has a type.</summary>
-        public long GetIndexCount(int submesh) => tris.Length;
+        public uint GetIndexCount(int submesh) => (uint)tris.Length;
         public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; colors = new Color[0]; }
         /// <summary>The box around the vertices placed by the matrix; the mesh must have vertices.</summary>
         internal Bounds WorldBounds(Matrix4x4 m)

@@ -61,9 +61,15 @@ public class HazardTests : Play
     {
         var charges = Engine.Objects.Where(g => g.name == "Charge").ToList();
         Assert.Equal(2, charges.Count);
+        // A third in range of both, which only their blasts set off.
+        var third = UnityEngine.Object.Instantiate(charges[0], charges[0].transform.position + new Vector3(0.5f, 0, -1), Quaternion.identity);
+        third.GetComponent<Explosive>().CanManuallyDetonate = false;
         GoTo("Master Detonator");
         Run("hold F", "wait 0.1");
         Assert.All(charges, c => Assert.True(!c));
+        Run("wait 0.2");
+        Assert.True(!third);
+        Assert.Equal(3, Engine.Objects.Count(g => g.name == "Explosion Effect(Clone)"));
     }
 
     [Fact]

@@ -182,6 +182,11 @@ public class InventoryTests : Play
         Run("button Craft Pickaxe");
         Assert.Equal(new[] { 0, 1 }, Inventory.amountPerSlot.Take(2));
         Assert.Equal(1, Count("Pickaxe(Clone)"));
+        // Two units split over two stacks are enough.
+        Give(0, 1, 1); Give(2, 2, 1);
+        Run("button Craft Pickaxe");
+        Assert.Equal(new[] { 0, 0, 0 }, Inventory.amountPerSlot.Take(3));
+        Assert.Equal(2, Count("Pickaxe(Clone)"));
     }
 
     [Fact]
@@ -191,9 +196,14 @@ public class InventoryTests : Play
         var look = Get<FirstPersonLook>("Camera");
         var walk = Get<FirstPersonMovement>("Player");
         var (sensitivity, speed) = (look.sensitivity, walk.speed);
+        Object.Instantiate(Find("Base Trader"), new Vector3(5, 400, 5), Quaternion.identity).name = "Other Trader";
         GoTo("Base Trader", 2);
         Run("hold F");
         Assert.True(Find("Trading Menu").activeSelf);
+        // F over another trader while this one's menu is open changes nothing.
+        PointAt("Other Trader");
+        Run("hold F");
+        for (int i = 1; i <= 3; i++) Assert.Equal(1, Find("Trade Point " + i).transform.childCount);
         Assert.Equal(trader.Name, Get<TMP_Text>("Title").text);
         Assert.NotEqual("", Get<TMP_Text>("Quote").text);
         for (int i = 0; i < 3; i++) Assert.Equal(trader.MyTrades[i].name + "(Clone)", Find("Trade Point " + (i + 1)).transform.GetChild(0).name);

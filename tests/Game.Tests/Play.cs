@@ -49,6 +49,16 @@ public abstract class Play : IDisposable
         foreach (var command in commands) Program.Run(command);
     }
 
+    /// <summary>What an action printed, exceptions the engine logged included.</summary>
+    protected static string Printed(Action action)
+    {
+        var was = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try { action(); } finally { Console.SetOut(was); }
+        return printed.ToString();
+    }
+
     protected static GameObject Find(string name) => Program.Find(name);
     protected static T Get<T>(string name) => Find(name).GetComponent<T>();
     protected static GameObject Player => Find("Player");

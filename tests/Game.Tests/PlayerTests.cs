@@ -133,7 +133,7 @@ public class PlayerTests : Play
         Health.TakeDamage(20);
         Run("wait 0.1");
         Assert.Equal(30, Get<Slider>("Health Bar").value);
-        Health.TakeDamage(30);
+        Health.TakeDamage(130);
         Assert.True(Find("Death Menu").activeSelf);
         Assert.False(Movement.enabled || Get<FirstPersonLook>("Camera").enabled || Get<Jump>("Player").enabled || Inventory.enabled);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);

@@ -75,7 +75,7 @@ public class WorldTests : Play
         Assert.Empty(Children("Scatters"));
         Assert.Empty(Children("Villages"));
         Assert.False(Find("Water").activeSelf);
-        Assert.True(Physics.Raycast(new Vector3(100, 60, 100), Vector3.down, out var below) && below.collider.name == "World Floor");
+        Assert.False(Physics.Raycast(new Vector3(100, 60, 100), Vector3.down, out _));
         Assert.False(Get<StormSpawner>("Planet").enabled);
         Assert.False(d.HasWater || d.HasXenon || d.HasOxygen || d.HasNitrogen || d.HasCarbonDioxide || d.HasHydrogen || d.HasMethane);
     }
@@ -187,6 +187,9 @@ public class WorldTests : Play
         Assert.False(Placer());
         Assert.True(Find("Rock").transform.position == new Vector3(50, 3, 50));
         Assert.Equal(Find("Scatters").transform, Find("Rock").transform.parent);
+        var lost = Object.Instantiate(prefab, new Vector3(1000, 15, 1000), Quaternion.identity);
+        Assert.DoesNotContain("Exception", Printed(Engine.Step));
+        Assert.True(lost);
         var mg = Get<MeshGenerator>("Terrain");
         mg.HasWater = true;
         mg.WaterLevel = 4;
@@ -196,6 +199,13 @@ public class WorldTests : Play
         floor.layer = LayerMask.NameToLayer("Scenery");
         Assert.True(Placer());
         Assert.Equal(1, Count("Rock"));
+
+        // On a slope the pick stands along the ground's normal.
+        floor.layer = 0;
+        prefab.GetComponent<ScatterPlacer>().OrientToNormal = true;
+        new GameObject("Ramp").AddComponent<MeshCollider>().sharedMesh = new Mesh { vertices = new[] { new Vector3(40, 3, 40), new Vector3(60, 13, 40), new Vector3(40, 3, 60), new Vector3(60, 13, 60) }, triangles = new[] { 0, 2, 1, 1, 2, 3 } };
+        Assert.False(Placer());
+        Assert.True(Vector3.Dot(Find("Rock").transform.up, new Vector3(-1, 2, 0).normalized) > 0.999f);
     }
 
     [Fact]
@@ -215,6 +225,13 @@ public class WorldTests : Play
         Assert.Equal((1, 0), (Count("Rock"), Count("Probe")));
         Scatter(8);
         Assert.Equal((1, 1), (Count("Rock"), Count("Probe")));
+        // Each copy and each retry takes a new point; points off the ground are tried again.
+        floor.transform.position = new Vector3(125, 2.5f, 125);
+        sm.ScatterByLayer(types.Rocks, 5, types.Probe, 10, 3, 20);
+        Assert.Equal(4, Engine.Objects.Where(g => g.name == "Rock(Clone)").Select(g => g.transform.position.x).Distinct().Count());
+        floor.transform.position = new Vector3(325, 2.5f, 325);
+        sm.ScatterByLayer(types.Rocks, 5, types.Probe, 10, 3, 20);
+        Assert.Equal(4, Count("Rock"));
     }
 
     [Fact]
@@ -240,6 +257,13 @@ public class WorldTests : Play
         Get<VillageSpawner>("Planet").ClearAllVillages();
         Engine.Step();
         Assert.Empty(Children("Villages"));
+
+        // With no water and a radius past the map's edge, spots off the map are tried again.
+        Get<MeshGenerator>("Terrain").HasWater = false;
+        var spawner = Get<VillageSpawner>("Planet");
+        spawner.BuildingRadius = 300;
+        spawner.BeginProcess();
+        Assert.Equal(new[] { 6, 2, 2 }, new[] { "House", "Workshop", "Shrine" }.Select(Count));
     }
 
     [Fact]
@@ -267,6 +291,8 @@ public class WorldTests : Play
         Assert.Equal(view.width, texture.width);
         Assert.Equal(Mathf.PerlinNoise(view.offsetX, view.offsetY), texture.GetPixel(0, 0).r, 4);
         Assert.False(texture.GetPixel(0, 0) == before);
+        Engine.Step();
+        Assert.False(texture); // each frame's texture replaces and destroys the last
     }
 
     [Fact]
@@ -281,7 +307,7 @@ public class WorldTests : Play
         Assert.True(Vector3.Distance(at, Player.transform.position) < 0.01f);
         Run("set Size 1");
         Assert.True(Find("Types-Large").activeSelf);
-        Run("set Types-Large 1", "button Warp");
+        Run("set Types-Large 1", "button Warp", "button Land");
         Assert.False(Find("Warp Menu").activeSelf);
         Assert.Empty(Children("Scatters"));
         Assert.True(Get<ParticleSystem>("Warp Lights").isPlaying);
@@ -296,6 +322,7 @@ public class WorldTests : Play
         Assert.Equal(501 * 501, Vertices.Length);
         Assert.True(Count("Arid Tree") > 0);
         Assert.True(SpaceShip.HasEnteredOrbit);
+        Assert.True(Find("Lander").transform.position == Find("Space Dock").transform.position); // Land waited for the ground
     }
 
     [Fact]
@@ -374,6 +401,7 @@ public class WorldTests : Play
         Assert.False(Find("AnomalyChallenge").activeSelf);
         Assert.True(Vector3.Distance(Find("Titanium").transform.position, Player.transform.position) < 3);
         Assert.True(Vector3.Distance(Find("Exosilicon").transform.position, Player.transform.position) < 3);
+        Assert.Single(Get<AnomalyChallenges>("Anomaly Challenges").L1Current);
     }
 
     [Fact]
@@ -395,6 +423,7 @@ public class WorldTests : Play
     [Fact]
     public void BuilderPlacesAGhostAtTheMouseAndRightClickRemovesIt()
     {
+        Assert.DoesNotContain("Exception", Printed(() => Run("hold Q")));
         Run("hold 2", "hold Q");
         Assert.Equal(1, Count("Tall Cube"));
         Run("hold Q");
