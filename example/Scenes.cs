@@ -177,9 +177,9 @@ public static class Scenes
         carver.With<Animator>();
         carver.With<NavMeshAgent>();
         carver.With<DuneCarverAI>(d => { d.damagePoint = damagePoint; d.playerRadius = 20; d.ChaseRange = 15; d.AttackRange = 3; d.Damage = 10; d.force = 50; d.walkTime = 2; });
-        GameObject Hazard(string name, Damager.tyepeof type, Damager.coolType cool) => Scatter(name, new Vector3(2, 1, 2), m =>
+        GameObject Hazard(string name, Damager.contactType type, Damager.coolType cool) => Scatter(name, new Vector3(2, 1, 2), m =>
         {
-            m.GetComponent<BoxCollider>().isTrigger = type == Damager.tyepeof.Trigger;
+            m.GetComponent<BoxCollider>().isTrigger = type == Damager.contactType.Trigger;
             m.With<Damager>(d => { d.Type = type; d.CoolType = cool; d.damage = 5; d.force = 50; d.timer = 1; d.distance = 3; d.particle = new ParticleSystem[0]; });
         });
         var fire = Scatter("Fire Vent", new Vector3(1, 1, 1), m => { m.With<ExtinguishableFire>(); Obj("Flames", m.transform).With<ParticleSystem>().Play(); });
@@ -330,8 +330,8 @@ public static class Scenes
         boulder.With<ItemSource>(s => { s.health = 20; s.TakeRockDamage = true; s.DamThresh = 1; s.DefDrops = new[] { stone }; s.ChanceDrops = new GameObject[0]; s.DamageEffect = hitEffect; });
         Obj("Trash Chute", at: new Vector3(0, 400.5f, -8)).With<BoxCollider>(c => { c.isTrigger = true; c.size = new Vector3(2, 1, 2); }).gameObject.With<ItemDeleter>();
 
-        Obj("Spike Trap", at: new Vector3(6, 400.25f, -6)).Solid(new Vector3(2, 0.5f, 2)).With<Damager>(d => { d.Type = Damager.tyepeof.Collision; d.CoolType = Damager.coolType.Timer; d.timer = 1; d.damage = 5; d.force = 50; d.particle = new ParticleSystem[0]; });
-        Obj("Acid Pool", at: new Vector3(10, 400.5f, -6)).Solid(new Vector3(2, 1, 2), true).With<Damager>(d => { d.Type = Damager.tyepeof.Trigger; d.CoolType = Damager.coolType.Distance; d.distance = 3; d.damage = 5; d.particle = new ParticleSystem[0]; });
+        Obj("Spike Trap", at: new Vector3(6, 400.25f, -6)).Solid(new Vector3(2, 0.5f, 2)).With<Damager>(d => { d.Type = Damager.contactType.Collision; d.CoolType = Damager.coolType.Timer; d.timer = 1; d.damage = 5; d.force = 50; d.particle = new ParticleSystem[0]; });
+        Obj("Acid Pool", at: new Vector3(10, 400.5f, -6)).Solid(new Vector3(2, 1, 2), true).With<Damager>(d => { d.Type = Damager.contactType.Trigger; d.CoolType = Damager.coolType.Distance; d.distance = 3; d.damage = 5; d.particle = new ParticleSystem[0]; });
         Obj("Ladder", at: new Vector3(-9, 402, 6)).Solid(new Vector3(1, 4, 0.2f)).With<Ladder>();
         Obj("Detonator", at: new Vector3(3, 400.5f, -10)).Solid(Vector3.one * 0.5f).With<RemoteDetonator>(r => { r.activateRadius = 3; r.armedindicator = Obj("Armed Light", active: false); });
         Obj("Master Detonator", at: new Vector3(5, 400.5f, -10)).Solid(Vector3.one * 0.5f).With<RemoteDetonator>(r => { r.activateRadius = 3; r.allorClosest = RemoteDetonator.AllorClosest.All; r.armedindicator = Obj("Master Armed Light", active: false); });
@@ -425,8 +425,8 @@ public static class Scenes
         {
             s.Probe = probe; s.Rocks = rock;
             s.ExoticHazards = lily; s.AridHazards = carver;
-            s.MoltenHazards = fire; s.GlacialHazards = Hazard("Ice Spikes", Damager.tyepeof.Collision, Damager.coolType.Timer);
-            s.RadiatedHazards = Hazard("Radiation Pool", Damager.tyepeof.Trigger, Damager.coolType.None);
+            s.MoltenHazards = fire; s.GlacialHazards = Hazard("Ice Spikes", Damager.contactType.Collision, Damager.coolType.Timer);
+            s.RadiatedHazards = Hazard("Radiation Pool", Damager.contactType.Trigger, Damager.coolType.None);
             s.HazardAmounts = new float[] { 0, 2, 3, 3, 0, 3, 3 };
             s.Grasses = new[] { grassPlacer, scatterPlacer };
             s.Specials = new[] { caveEntrance }; s.Anomalies = new[] { portal };
@@ -465,7 +465,7 @@ public static class Scenes
 
         var water = Obj("Water", layer: 4, active: false);
         water.transform.localScale = new Vector3(250, 20, 250);
-        var waterDamage = water.With<Damager>(d => { d.Type = Damager.tyepeof.Trigger; d.CoolType = Damager.coolType.Timer; d.timer = 1; d.particle = new ParticleSystem[0]; });
+        var waterDamage = water.With<Damager>(d => { d.Type = Damager.contactType.Trigger; d.CoolType = Damager.coolType.Timer; d.timer = 1; d.particle = new ParticleSystem[0]; });
         water.With<BoxCollider>(c => { c.isTrigger = true; c.center = new Vector3(0, -0.5f, 0); });
         water.With<LoadWaterSettings>(l => { l.Water = Mat("Water"); l.damager = waterDamage; l.renderer = water.With<MeshRenderer>(); });
         water.With<WaterTrigger>();

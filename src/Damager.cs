@@ -11,7 +11,7 @@ public class Damager : MonoBehaviour
     Transform player;
 
     [Header("Basics")]
-    public tyepeof Type;
+    public contactType Type;
     public float damage;
     public float force;
 
@@ -21,7 +21,7 @@ public class Damager : MonoBehaviour
     /// <summary>
     /// Distance has no handler among the contact events here.
     /// </summary>
-    public enum tyepeof
+    public enum contactType
     {
         Collision, Trigger, Distance
     }
@@ -52,7 +52,7 @@ public class Damager : MonoBehaviour
     /// </summary>
     void OnCollisionStay(Collision collision)
     {
-        if (Type == tyepeof.Collision)
+        if (Type == contactType.Collision)
         {
             if (collision.transform.tag == "Player")
             {
@@ -76,7 +76,7 @@ public class Damager : MonoBehaviour
 
     private void OnTriggerStay(Collider collision)
     {
-        if (Type == tyepeof.Trigger)
+        if (Type == contactType.Trigger)
         {
             if (collision.transform.tag == "Player")
             {

@@ -121,9 +121,9 @@ public class HazardTests : Play
     }
 
     [Theory]
-    [InlineData("Acid Pool", Damager.tyepeof.Collision)]
-    [InlineData("Spike Trap", Damager.tyepeof.Trigger)]
-    public void DamagerIgnoresContactsOfTheOtherType(string name, Damager.tyepeof type)
+    [InlineData("Acid Pool", Damager.contactType.Collision)]
+    [InlineData("Spike Trap", Damager.contactType.Trigger)]
+    public void DamagerIgnoresContactsOfTheOtherType(string name, Damager.contactType type)
     {
         Get<Damager>(name).Type = type;
         GoTo(name, 0.5f);
