@@ -58,21 +58,21 @@ public class GasCollection : MonoBehaviour
                 // nothing is spent until every unit is found.
                 int[] amount = (int[])inv.amountPerSlot.Clone();
 
-                float remainingComponents = 0;
+                float completion = 0;
 
                 for (int x = 0; x < Reciepe.Length; x++)
                 {
-                    int reqSlot = Reciepe[x];
+                    int currentRequired = Reciepe[x];
                     // Takes one unit from the first matching slot with stock. With 2 in slot A and
                     // 1 in slot B, A drops to 0 and B to 0.
-                    for (int eeee = 0; eeee < cont.Length; eeee++)
+                    for (int j = 0; j < cont.Length; j++)
                     {
-                        if (cont[eeee] == reqSlot)
+                        if (cont[j] == currentRequired)
                         {
-                            if (amount[eeee] > 0)
+                            if (amount[j] > 0)
                             {
-                                amount[eeee]--;
-                                remainingComponents++;
+                                amount[j]--;
+                                completion++;
                                 break;
                             }
                         }
@@ -80,7 +80,7 @@ public class GasCollection : MonoBehaviour
                 }
 
                 // Counts one per recipe entry found, so 3 means every unit was available.
-                if (remainingComponents == Reciepe.Length)
+                if (completion == Reciepe.Length)
                 {
                     // Only the counts are replaced; contents keeps its ids even where a count has
                     // reached 0.
@@ -97,26 +97,26 @@ public class GasCollection : MonoBehaviour
                 int[] cont = inv.contents;
                 int[] amount = (int[])inv.amountPerSlot.Clone();
 
-                float remainingComponents = 0;
+                float completion = 0;
 
                 for (int x = 0; x < Reciepe.Length; x++)
                 {
-                    int reqSlot = Reciepe[x];
-                    for (int eeee = 0; eeee < cont.Length; eeee++)
+                    int currentRequired = Reciepe[x];
+                    for (int j = 0; j < cont.Length; j++)
                     {
-                        if (cont[eeee] == reqSlot)
+                        if (cont[j] == currentRequired)
                         {
-                            if (amount[eeee] > 0)
+                            if (amount[j] > 0)
                             {
-                                amount[eeee]--;
-                                remainingComponents++;
+                                amount[j]--;
+                                completion++;
                                 break;
                             }
                         }
                     }
                 }
 
-                if (remainingComponents == Reciepe.Length)
+                if (completion == Reciepe.Length)
                 {
                     inv.amountPerSlot = amount;
                     Vector3 pos = player.position + player.forward + new Vector3(0, 1, 0);
@@ -130,26 +130,26 @@ public class GasCollection : MonoBehaviour
                 int[] cont = inv.contents;
                 int[] amount = (int[])inv.amountPerSlot.Clone();
 
-                float remainingComponents = 0;
+                float completion = 0;
 
                 for (int x = 0; x < Reciepe.Length; x++)
                 {
-                    int reqSlot = Reciepe[x];
-                    for (int eeee = 0; eeee < cont.Length; eeee++)
+                    int currentRequired = Reciepe[x];
+                    for (int j = 0; j < cont.Length; j++)
                     {
-                        if (cont[eeee] == reqSlot)
+                        if (cont[j] == currentRequired)
                         {
-                            if (amount[eeee] > 0)
+                            if (amount[j] > 0)
                             {
-                                amount[eeee]--;
-                                remainingComponents++;
+                                amount[j]--;
+                                completion++;
                                 break;
                             }
                         }
                     }
                 }
 
-                if (remainingComponents == Reciepe.Length)
+                if (completion == Reciepe.Length)
                 {
                     inv.amountPerSlot = amount;
                     Vector3 pos = player.position + player.forward + new Vector3(0, 1, 0);
@@ -163,26 +163,26 @@ public class GasCollection : MonoBehaviour
                 int[] cont = inv.contents;
                 int[] amount = (int[])inv.amountPerSlot.Clone();
 
-                float remainingComponents = 0;
+                float completion = 0;
 
                 for (int x = 0; x < Reciepe.Length; x++)
                 {
-                    int reqSlot = Reciepe[x];
-                    for (int eeee = 0; eeee < cont.Length; eeee++)
+                    int currentRequired = Reciepe[x];
+                    for (int j = 0; j < cont.Length; j++)
                     {
-                        if (cont[eeee] == reqSlot)
+                        if (cont[j] == currentRequired)
                         {
-                            if (amount[eeee] > 0)
+                            if (amount[j] > 0)
                             {
-                                amount[eeee]--;
-                                remainingComponents++;
+                                amount[j]--;
+                                completion++;
                                 break;
                             }
                         }
                     }
                 }
 
-                if (remainingComponents == Reciepe.Length)
+                if (completion == Reciepe.Length)
                 {
                     inv.amountPerSlot = amount;
                     Vector3 pos = player.position + player.forward + new Vector3(0, 1, 0);
@@ -196,26 +196,26 @@ public class GasCollection : MonoBehaviour
                 int[] cont = inv.contents;
                 int[] amount = (int[])inv.amountPerSlot.Clone();
 
-                float remainingComponents = 0;
+                float completion = 0;
 
                 for (int x = 0; x < Reciepe.Length; x++)
                 {
-                    int reqSlot = Reciepe[x];
-                    for (int eeee = 0; eeee < cont.Length; eeee++)
+                    int currentRequired = Reciepe[x];
+                    for (int j = 0; j < cont.Length; j++)
                     {
-                        if (cont[eeee] == reqSlot)
+                        if (cont[j] == currentRequired)
                         {
-                            if (amount[eeee] > 0)
+                            if (amount[j] > 0)
                             {
-                                amount[eeee]--;
-                                remainingComponents++;
+                                amount[j]--;
+                                completion++;
                                 break;
                             }
                         }
                     }
                 }
 
-                if (remainingComponents == Reciepe.Length)
+                if (completion == Reciepe.Length)
                 {
                     inv.amountPerSlot = amount;
                     Vector3 pos = player.position + player.forward + new Vector3(0, 1, 0);
@@ -229,26 +229,26 @@ public class GasCollection : MonoBehaviour
                 int[] cont = inv.contents;
                 int[] amount = (int[])inv.amountPerSlot.Clone();
 
-                float remainingComponents = 0;
+                float completion = 0;
 
                 for (int x = 0; x < Reciepe.Length; x++)
                 {
-                    int reqSlot = Reciepe[x];
-                    for (int eeee = 0; eeee < cont.Length; eeee++)
+                    int currentRequired = Reciepe[x];
+                    for (int j = 0; j < cont.Length; j++)
                     {
-                        if (cont[eeee] == reqSlot)
+                        if (cont[j] == currentRequired)
                         {
-                            if (amount[eeee] > 0)
+                            if (amount[j] > 0)
                             {
-                                amount[eeee]--;
-                                remainingComponents++;
+                                amount[j]--;
+                                completion++;
                                 break;
                             }
                         }
                     }
                 }
 
-                if (remainingComponents == Reciepe.Length)
+                if (completion == Reciepe.Length)
                 {
                     inv.amountPerSlot = amount;
                     Vector3 pos = player.position + player.forward + new Vector3(0, 1, 0);
