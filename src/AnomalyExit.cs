@@ -60,7 +60,6 @@ public class AnomalyExit : MonoBehaviour
             {
                 dissolveTarget = 1.1f;
                 mats[0].SetFloat("_Dissolve", 0f);
-                AnomalyChallenges challenges = FindObjectOfType<AnomalyChallenges>();
 
                 player.position = GameObject.Find("Q23Q23Q23").transform.position;
             }

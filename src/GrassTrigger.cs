@@ -29,8 +29,7 @@ public class GrassTrigger : MonoBehaviour
         {
             // Moves a fixed fraction of the remaining gap each frame (0.25 closes a quarter), so
             // the speed depends on frame rate. It stops once within 0.015.
-            Vector3 x = Vector3.Lerp(grass.localScale, target, squashSpeed);
-            grass.localScale = x;
+            grass.localScale = Vector3.Lerp(grass.localScale, target, squashSpeed);
             if (Vector3.Distance(grass.localScale, target) <= .015f)
             {
                 moving = false;

@@ -120,7 +120,7 @@ public class StormTrigger : MonoBehaviour
 		// Placing the midpoints.
 		for (var i = 1; i < positions.Length - 1; i++) {
 			// We're placing points in a line between the start and the end.
-			Vector3 linePoint = Vector3.Lerp(startpos, endpos, (float)i / (float)(positions.Length - 1));
+			Vector3 linePoint = Vector3.Lerp(startpos, endpos, (float)i / (positions.Length - 1));
 			// We're adding some noise to that position along the line.
 			Vector3 lineOffset = Random.insideUnitSphere * lightningNoiseAmount;
 			// Sticking that with our existing midpoint in the list.
