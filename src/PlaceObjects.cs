@@ -37,7 +37,7 @@ public class PlaceObjects : MonoBehaviour
         if(ObjectCurrentPlaced != null)
         {
             MoveToMouse();
-            RotateWithKeys();
+            RotateWithScroll();
             Release();
         }
     }
@@ -54,7 +54,7 @@ public class PlaceObjects : MonoBehaviour
         }
     }
 
-    void RotateWithKeys()
+    void RotateWithScroll()
     {
         ObRot = Input.mouseScrollDelta.y;
         // Each scroll notch turns the piece 10 degrees.

@@ -88,11 +88,11 @@ public class RemoteDetonator : MonoBehaviour
 
                     if(Boomers.Length >= 1)
                     {
-                        foreach(Explosive up in Boomers)
+                        foreach(Explosive ex in Boomers)
                         {
-                            if(up.CanManuallyDetonate == true)
+                            if(ex.CanManuallyDetonate == true)
                             {
-                                up.PublicExplode();
+                                ex.PublicExplode();
                             }
                         }
                     }

@@ -164,11 +164,11 @@ public class ScatterManager : MonoBehaviour
                     
                 }
 
-                GameObject thing = Instantiate(Ob, new Vector3(x, y, z), Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0));
+                GameObject placed = Instantiate(Ob, new Vector3(x, y, z), Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0));
                 // Tagging the first child is what lets later scatters reject this spot; the prefab
                 // must have at least one child.
-                thing.transform.GetChild(0).tag = "Scenery";
-                thing.transform.parent = ScatterParent;
+                placed.transform.GetChild(0).tag = "Scenery";
+                placed.transform.parent = ScatterParent;
             }
         }
     }

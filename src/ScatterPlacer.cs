@@ -15,9 +15,9 @@ public class ScatterPlacer : MonoBehaviour
     Transform scatterParent;
     void Start()
     {
-        MeshGenerator meshGenTemp = FindObjectOfType<MeshGenerator>();
+        MeshGenerator meshGen = FindObjectOfType<MeshGenerator>();
 
-        scatterParent = meshGenTemp.ScatterParent;
+        scatterParent = meshGen.ScatterParent;
 
         GameObject toPlace = AvailiableScatters[Random.Range(0, AvailiableScatters.Length)];
 
@@ -30,8 +30,8 @@ public class ScatterPlacer : MonoBehaviour
             return;
 
         if (CannotBeUnderwater)
-            if (meshGenTemp.HasWater)
-                if (hitHeight < meshGenTemp.WaterLevel)
+            if (meshGen.HasWater)
+                if (hitHeight < meshGen.WaterLevel)
                     return;
 
         // Skipping scenery hits keeps scatter from stacking on top of other scatter.

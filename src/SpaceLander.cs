@@ -86,26 +86,26 @@ public class SpaceLander : MonoBehaviour
         }
         // Blocks leaving the ship until touchdown sets canplayerexit back to true.
         canplayerexit = false;
-        RaycastHit tr;
+        RaycastHit hit;
         Vector3 target = new Vector3();
         // The loop repeats only while i is decremented: rays over water or scenery retry until a
         // valid ground point is found. A miss with no hit ends the loop and lands at the origin.
         for (int i = 0; i == 0; i++)
         {
             // Samples from the middle third of the map on both axes, casting down from height 250.
-            if(Physics.Raycast(new Vector3(Random.Range(dec.Size/3, dec.Size / 3 * 2), 250, Random.Range(dec.Size / 3, dec.Size / 3 * 2)), Vector3.down, out tr))
+            if(Physics.Raycast(new Vector3(Random.Range(dec.Size/3, dec.Size / 3 * 2), 250, Random.Range(dec.Size / 3, dec.Size / 3 * 2)), Vector3.down, out hit))
             {
-                if (dec.HasWater && tr.point.y <= dec.WaterLevel)
+                if (dec.HasWater && hit.point.y <= dec.WaterLevel)
                 {
                     i--;
                 }
-                else if(tr.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
+                else if(hit.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
                 {
                     i--;
                 }
                 else
                 {
-                    target = tr.point;
+                    target = hit.point;
                 }
             }
         }

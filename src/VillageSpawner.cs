@@ -81,10 +81,10 @@ public class VillageSpawner : MonoBehaviour
                 float BuildingX = UnityEngine.Random.Range(TownCentre.transform.position.x - BuildingRadius, TownCentre.transform.position.x + BuildingRadius);
                 float BuildingZ = UnityEngine.Random.Range(TownCentre.transform.position.z - BuildingRadius, TownCentre.transform.position.z + BuildingRadius);
 
-                RaycastHit Building;
-                Physics.Raycast(new Vector3(BuildingX, 50, BuildingZ), Vector3.down, out Building);
+                RaycastHit BuildingHit;
+                Physics.Raycast(new Vector3(BuildingX, 50, BuildingZ), Vector3.down, out BuildingHit);
 
-                float BuildingY = Building.point.y - 0.1f;
+                float BuildingY = BuildingHit.point.y - 0.1f;
 
                 if (MG.HasWater && BuildingY <= MG.WaterLevel)
                 {
@@ -96,7 +96,7 @@ public class VillageSpawner : MonoBehaviour
                         i--; continue;
                 }
 
-                if(Building.collider == null || Building.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
+                if(BuildingHit.collider == null || BuildingHit.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
                 {
                     i--; continue;
                 }
@@ -120,10 +120,10 @@ public class VillageSpawner : MonoBehaviour
                 float BuildingX = UnityEngine.Random.Range(TownCentre.transform.position.x - BuildingRadius, TownCentre.transform.position.x + BuildingRadius);
                 float BuildingZ = UnityEngine.Random.Range(TownCentre.transform.position.z - BuildingRadius, TownCentre.transform.position.z + BuildingRadius);
 
-                RaycastHit Building;
-                Physics.Raycast(new Vector3(BuildingX, 50, BuildingZ), Vector3.down, out Building);
+                RaycastHit BuildingHit;
+                Physics.Raycast(new Vector3(BuildingX, 50, BuildingZ), Vector3.down, out BuildingHit);
 
-                float BuildingY = Building.point.y - 0.1f;
+                float BuildingY = BuildingHit.point.y - 0.1f;
 
                 if (MG.HasWater && BuildingY <= MG.WaterLevel)
                 {
@@ -137,7 +137,7 @@ public class VillageSpawner : MonoBehaviour
                 {
                     i--; continue;
                 }
-                if(Building.collider == null || Building.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
+                if(BuildingHit.collider == null || BuildingHit.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
                 {
                     i--; continue;
                 }
@@ -156,10 +156,10 @@ public class VillageSpawner : MonoBehaviour
                 float BuildingX = UnityEngine.Random.Range(TownCentre.transform.position.x - BuildingRadius, TownCentre.transform.position.x + BuildingRadius);
                 float BuildingZ = UnityEngine.Random.Range(TownCentre.transform.position.z - BuildingRadius, TownCentre.transform.position.z + BuildingRadius);
 
-                RaycastHit Building;
-                Physics.Raycast(new Vector3(BuildingX, 50, BuildingZ), Vector3.down, out Building);
+                RaycastHit BuildingHit;
+                Physics.Raycast(new Vector3(BuildingX, 50, BuildingZ), Vector3.down, out BuildingHit);
 
-                float BuildingY = Building.point.y - 0.1f;
+                float BuildingY = BuildingHit.point.y - 0.1f;
 
                 // There is no check for heights below -5 here, unlike the other building loops; a ray
                 // that hits nothing is rejected with scenery.
@@ -168,7 +168,7 @@ public class VillageSpawner : MonoBehaviour
                     i--; continue;
                 }
 
-                if (Building.collider == null || Building.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
+                if (BuildingHit.collider == null || BuildingHit.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
                 {
                     i--; continue;
                 }
@@ -190,9 +190,9 @@ public class VillageSpawner : MonoBehaviour
                 float VillX = UnityEngine.Random.Range(TownCentre.transform.position.x - BuildingRadius, TownCentre.transform.position.x + BuildingRadius);
                 float VillZ = UnityEngine.Random.Range(TownCentre.transform.position.z - BuildingRadius, TownCentre.transform.position.z + BuildingRadius);
 
-                RaycastHit Villa;
-                Physics.Raycast(new Vector3(VillX, 50, VillZ), Vector3.down, out Villa);
-                float VillY = Villa.point.y - 0.1f;
+                RaycastHit VillHit;
+                Physics.Raycast(new Vector3(VillX, 50, VillZ), Vector3.down, out VillHit);
+                float VillY = VillHit.point.y - 0.1f;
 
                 // Villagers are kept above the water level, like the buildings.
                 if (MG.HasWater && VillY <= MG.WaterLevel)
@@ -200,7 +200,7 @@ public class VillageSpawner : MonoBehaviour
                     i--; continue;
                 }
 
-                if(Villa.collider == null || Villa.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
+                if(VillHit.collider == null || VillHit.collider.gameObject.layer == LayerMask.NameToLayer("Scenery"))
                 {
                     i--; continue;
                 }

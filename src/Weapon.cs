@@ -52,12 +52,12 @@ public class Weapon : MonoBehaviour
             PlayerStats.PlayerEnemyDamage = damage;
         }
         // The swing visual is parented to the hand and lasts as long as the damage boost.
-        GameObject hit = Instantiate(Axe, hand.transform.localPosition, hand.localRotation);
-        hit.transform.parent = hand;
-        hit.transform.localPosition = Vector3.zero;
-        hit.transform.localRotation = Quaternion.identity;
-        hit.transform.localScale = hand.transform.localScale;
-        Destroy(hit, 0.5f);
+        GameObject swing = Instantiate(Axe, hand.transform.localPosition, hand.localRotation);
+        swing.transform.parent = hand;
+        swing.transform.localPosition = Vector3.zero;
+        swing.transform.localRotation = Quaternion.identity;
+        swing.transform.localScale = hand.transform.localScale;
+        Destroy(swing, 0.5f);
         StartCoroutine(Wait());
 
     }
