@@ -357,8 +357,8 @@ public static class Scenes
         Obj("Snowy Rock", at: new Vector3(3, 401, 8)).With<MeshRenderer>().gameObject.With<U10PS_SnowOverTime>();
         var examples = Enumerable.Range(1, 3).Select(i => new Example { name = "Example " + i, objects = new[] { Obj("Example Object " + i, at: new Vector3(-20 + i * 2, 401, 0), active: false) } }).ToArray();
         Obj("Example Review", at: new Vector3(-20, 400, 0)).With<U10PS_ExampleReview>(e => { e.exampleName = exampleName; e.examples = examples; });
-        var cube = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } };
-        Obj("Noise Cloud", at: new Vector3(0, 420, 40)).With<Perlin3d>(p => { p.mesh = cube; p.material = Mat("Points"); p.Xsize = p.Ysize = p.Zsize = 10; p.noiseMult = 0.15f; p.SphereSize = 5; });
+        var triangle = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } };
+        Obj("Noise Cloud", at: new Vector3(0, 420, 40)).With<Perlin3d>(p => { p.mesh = triangle; p.material = Mat("Points"); p.Xsize = p.Ysize = p.Zsize = 10; p.noiseMult = 0.15f; p.SphereSize = 5; });
         Obj("Noise View", at: new Vector3(0, 410, 40)).With<MeshRenderer>().gameObject.With<PerlinVisualiser>(p => { p.width = p.height = 32; p.moveSpeed = 10; });
         Obj("Distress Signal", at: new Vector3(20, 400, 0)).With<Signal>(s => { s.SignalName = "Distress"; s.signalColour = Color.red; });
         Obj("Builder").With<PlaceObjects>(p =>
@@ -463,7 +463,7 @@ public static class Scenes
         var storms = planet.With<StormSpawner>(s => { s.spawnRadius = 80; s.destinationRadius = 80; s.frequency = new Vector2(20, 40); });
         storms.enabled = false;
 
-        var water = Obj("Water", layer: 4, active: false);
+        var water = Obj("Water", layer: LayerMask.NameToLayer("Water"), active: false);
         water.transform.localScale = new Vector3(250, 20, 250);
         var waterDamage = water.With<Damager>(d => { d.Type = Damager.contactType.Trigger; d.CoolType = Damager.coolType.Timer; d.timer = 1; d.particle = new ParticleSystem[0]; });
         water.With<BoxCollider>(c => { c.isTrigger = true; c.center = new Vector3(0, -0.5f, 0); });

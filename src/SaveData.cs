@@ -65,7 +65,7 @@ public class SaveData : MonoBehaviour
         {
             foreach (ResourcePickup item in pickups)
             {
-                if (item. transform.position.y > 400)
+                if (item.transform.position.y > 400)
                 {
                     data.SavedItemIDs.Add(item.ItemID);
                     data.SavedItemPos.Add(item.transform.position); 

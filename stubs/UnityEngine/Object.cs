@@ -71,7 +71,7 @@ namespace UnityEngine
             return default;
         }
 
-        /// <summary>This object and its descendants; with activeOnly false, inactive children are left out.</summary>
+        /// <summary>This object and its descendants; with includeInactive false, inactive children are left out.</summary>
         internal IEnumerable<GameObject> Tree(bool includeInactive)
         {
             yield return this;
