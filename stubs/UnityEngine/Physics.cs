@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: colliders, rays, rigidbodies, contacts, mouse messages, particles and the nav mesh.
-// Plain on purpose: bounds are axis-aligned (rotation is ignored), bodies fall and rest on what is below them, no solver.
+// Plain on purpose: bounds are axis-aligned (rotation is ignored), bodies fall and rest on the first surface below their top (one started partly inside comes out on it), no solver.
 // Rays skip triggers and the "Ignore Raycast" layer, as with Physics.queriesHitTriggers off.
 using System;
 using System.Collections.Generic;
@@ -183,7 +183,7 @@ namespace UnityEngine
 
         internal Collider[] Own => GetComponentsInChildren<Collider>().Where(c => c.Live && c.attachedRigidbody == this).ToArray();
 
-        /// <summary>Gravity and velocity move the body; it comes to rest on the collider below it, and loses speed there.</summary>
+        /// <summary>Gravity and velocity move the body; it comes to rest on the collider below its top, and loses speed there.</summary>
         internal void Step(float dt)
         {
             if (isKinematic || !gameObject.activeInHierarchy) return;
@@ -192,9 +192,9 @@ namespace UnityEngine
             var own = Own;
             Bounds b = own.Length > 0 ? own[0].bounds : new Bounds(pos, Vector3.zero);
             foreach (var c in own) { b.Encapsulate(c.bounds.min); b.Encapsulate(c.bounds.max); }
-            float pivotAboveBottom = pos.y - b.min.y, half = b.center.y - b.min.y;
+            float pivotAboveBottom = pos.y - b.min.y;
             if (velocity.y <= 0 && detectCollisions
-                && Physics.Cast(new Ray(new Vector3(next.x, b.center.y, next.z), Vector3.down), half + Math.Max(0, -velocity.y * dt) + 0.05f, c => c.attachedRigidbody != this, out var hit)
+                && Physics.Cast(new Ray(new Vector3(next.x, b.max.y, next.z), Vector3.down), b.size.y + Math.Max(0, -velocity.y * dt) + 0.05f, c => c.attachedRigidbody != this, out var hit)
                 && hit.point.y >= next.y - pivotAboveBottom)
             {
                 next.y = hit.point.y + pivotAboveBottom;

@@ -352,6 +352,22 @@ public class WorldTests : Play
     }
 
     [Fact]
+    public void LanderLetsThePlayerOutOntoGroundHigherThanItsLandingPoint()
+    {
+        Planet(Planets.Lush);
+        SpaceShip.HasEnteredOrbit = true;
+        GoTo("Lander", 3);
+        Run("hold F", "button Land", "wait 3.1");
+        var hatch = Find("Hatch").transform.position;
+        var block = new GameObject("Rising Ground");
+        block.transform.position = hatch;
+        block.AddComponent<BoxCollider>().size = new Vector3(3, 3, 3); // its top 1.5 above the landing point
+        Run("hold F", "wait 1");
+        Assert.Null(Player.transform.parent);
+        Assert.InRange(Player.transform.position.y, hatch.y + 1.45f, hatch.y + 1.55f);
+    }
+
+    [Fact]
     public void LandDoesNothingBeforeAWarp()
     {
         Run("button Land", "wait 0.5");
